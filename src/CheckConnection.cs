@@ -50,6 +50,9 @@ public class CheckConnection : MonoBehaviour
                 // A reply counts as live for 15 seconds, which spans about three of the 5-second
                 // heartbeats.
                 HasConnection = lastPing + 15 > Time.time;
+
+                if (HasConnection && Application.loadedLevelName == "Reconnect")
+                    SceneManager.LoadTitle(false);
             }
             catch (Exception e)
             {
