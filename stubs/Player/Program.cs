@@ -17,6 +17,39 @@ static class Program {
 	static double nextFrame;
 
 	static int Main(string[] args) {
+		try {
+			Options(args);
+		} catch (Exception) {
+			Console.Error.WriteLine("usage: [--device ID] [--server URL] [--broadcast-port N] [--editor] [--platform IPhonePlayer|Android] " +
+				"[--screen 1024x768] [--time-scale N] [--seed N]");
+			return 2;
+		}
+		Thread reader = new Thread(() => {
+			string line;
+			while ((line = Console.In.ReadLine()) != null) {
+				Lines.Enqueue(line);
+			}
+			Lines.Enqueue(null);
+		});
+		reader.IsBackground = true;
+		reader.Start();
+
+		Scenes.Register(Application.platform == RuntimePlatform.Android);
+		Engine.LoadScene("Title");
+		while (true) {
+			Step();
+			while (Lines.TryDequeue(out string line)) {
+				if (line == null || line.Trim() == "quit") {
+					Console.Out.Flush();
+					Environment.Exit(0);
+				}
+				Run(line);
+			}
+		}
+	}
+
+	// Sets what the host sets: the device, the servers, editor or device, platform, screen, time scale and seed.
+	static void Options(string[] args) {
 		SystemInfo.deviceUniqueIdentifier = "device-1";
 		Screen.width = 1024;
 		Screen.height = 768;
@@ -37,40 +70,11 @@ static class Program {
 					break;
 				case "--time-scale": Time.timeScale = float.Parse(value, CultureInfo.InvariantCulture); i++; break;
 				case "--seed": UnityEngine.Random.InitState(int.Parse(value)); i++; break;
-				default:
-					Console.Error.WriteLine("usage: [--device ID] [--server URL] [--broadcast-port N] [--editor] [--platform IPhonePlayer|Android] " +
-						"[--screen 1024x768] [--time-scale N] [--seed N]");
-					return 2;
+				default: throw new ArgumentException(args[i]);
 			}
 		}
-		// In the editor the platform is the editor's own, where the engine stand-in names one.
-		if (platform == null && Application.isEditor && Enum.IsDefined(typeof(RuntimePlatform), "OSXEditor")) {
-			platform = "OSXEditor";
-		}
-		Application.platform = Enum.Parse<RuntimePlatform>(platform ?? "IPhonePlayer");
-
-		Thread reader = new Thread(() => {
-			string line;
-			while ((line = Console.In.ReadLine()) != null) {
-				Lines.Enqueue(line);
-			}
-			Lines.Enqueue(null);
-		});
-		reader.IsBackground = true;
-		reader.Start();
-
-		Scenes.Register(Application.platform == RuntimePlatform.Android);
-		Engine.LoadScene("Title");
-		while (true) {
-			while (Lines.TryDequeue(out string line)) {
-				if (line == null || line.Trim() == "quit") {
-					Console.Out.Flush();
-					Environment.Exit(0);
-				}
-				Run(line);
-			}
-			Step();
-		}
+		// In the editor the platform is the editor's own, unless one is asked for.
+		Application.platform = Enum.Parse<RuntimePlatform>(platform ?? (Application.isEditor ? "OSXEditor" : "IPhonePlayer"));
 	}
 
 	/// <summary>One frame, then a pause that keeps about 50 frames a second.</summary>
@@ -234,29 +238,34 @@ static class Program {
 	}
 
 	static void Show() {
-		List<GameObject> screens = Scenes.ScreenObjects();
-		Engine.Log("[scene] " + Application.loadedLevelName);
-		foreach (GameObject screen in screens.Where(Visible)) {
-			Engine.Log("[screen] " + screen.name);
-			Texts(screen, null);
-		}
-		Engine.Log("[other]");
-		foreach (GameObject root in Engine.Roots.ToList()) {
-			Texts(root, screens);
-		}
-		if (Application.loadedLevelName == "Main" && CurrentNetworkGameState.HasState) {
-			HashSet<int> selected = new HashSet<int>(GUI_LocalHand.Instance.GetSelectedCards().Select(c => c.Id));
-			Engine.Log("[hand]" + string.Concat(CurrentNetworkGameState.GetLocalHand().Cards.Select(c => " " + Scenes.CardName(c) + (selected.Contains(c.Id) ? "*" : ""))));
-			List<Card> table = CurrentNetworkGameState.State.TableHand?.Cards;
-			Engine.Log("[table]" + (table == null ? "" : string.Concat(table.Select(c => " " + Scenes.CardName(c)))));
-			GameObject arrow = All().FirstOrDefault(g => g.name == "PlayerArrow(Clone)");
-			if (arrow != null && arrow.transform.parent != null && arrow.transform.parent.GetComponent<TextMesh>() != null) {
-				Engine.Log("[arrow] " + arrow.transform.parent.GetComponent<TextMesh>().text);
+		try {
+			List<GameObject> screens = Scenes.ScreenObjects();
+			Engine.Log("[scene] " + Application.loadedLevelName);
+			foreach (GameObject screen in screens.Where(Visible)) {
+				Engine.Log("[screen] " + screen.name);
+				Texts(screen, null);
 			}
-			Transform[] backs = GUI_PlayerHands.instance.PlayerCardParents;
-			Engine.Log("[backs]" + string.Concat(backs.Select(t => " " + (t == null ? 0 : t.Cast<Transform>().Count()))));
+			Engine.Log("[other]");
+			foreach (GameObject root in Engine.Roots.ToList()) {
+				Texts(root, screens);
+			}
+			// What a finger can touch now (cards are in [hand]).
+			Engine.Log("[buttons]" + string.Concat(All().Where(g => !g.name.EndsWith("(Clone)") && Touchable(g)).Select(g => " " + g.name).Distinct()));
+			if (Application.loadedLevelName == "Main" && CurrentNetworkGameState.HasState) {
+				HashSet<int> selected = new HashSet<int>(GUI_LocalHand.Instance.GetSelectedCards().Select(c => c.Id));
+				Engine.Log("[hand]" + string.Concat(CurrentNetworkGameState.GetLocalHand().Cards.Select(c => " " + Scenes.CardName(c) + (selected.Contains(c.Id) ? "*" : ""))));
+				List<Card> table = CurrentNetworkGameState.State.TableHand?.Cards;
+				Engine.Log("[table]" + (table == null ? "" : string.Concat(table.Select(c => " " + Scenes.CardName(c)))));
+				GameObject arrow = All().FirstOrDefault(g => g.name == "PlayerArrow(Clone)");
+				if (arrow != null && arrow.transform.parent != null && arrow.transform.parent.GetComponent<TextMesh>() != null) {
+					Engine.Log("[arrow] " + arrow.transform.parent.GetComponent<TextMesh>().text);
+				}
+				Transform[] backs = GUI_PlayerHands.instance.PlayerCardParents;
+				Engine.Log("[backs]" + string.Concat(backs.Select(t => " " + (t == null ? 0 : t.Cast<Transform>().Count()))));
+			}
+		} finally {
+			Engine.Log("[end]");
 		}
-		Engine.Log("[end]");
 	}
 
 	static void Texts(GameObject go, List<GameObject> skip) {

@@ -1,8 +1,7 @@
-// Stands in for the Unity player: builds the game's scenes as their scene files would (builds the
-// game's scenes, runs frames, turns typed lines into touches and keys, prints the screen). This file
-// holds the scenes: the objects and their parents, then the /GlobalScripts components, whose empty
-// reference fields get blank placeholder objects named after the field (missing art). It does the
-// host's part and no more.
+// Stands in for the Unity player (builds the game's scenes as their scene files would, runs frames,
+// turns typed lines into touches and keys, prints the screen). This file holds the scenes: their
+// objects and parents, then the /GlobalScripts components, each empty reference field given a blank
+// placeholder named after the field (missing art). It does the host's part and no more.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -27,7 +26,8 @@ static class Scenes {
 		{ "Reconnect", "CheckConnection GUI_NoInternetViewController" },
 	};
 
-	// "parent: child child ..." per scene; '#' stands for 0..3. Objects without an entry sit under the scene's group object.
+	// "parent: child child ..." per scene, in the scene's order; '#' stands for 0..3. Objects without an
+	// entry sit under the scene's group object (GUI_Title, GUI_Table, GUI_NoInternet).
 	static readonly string[] Shared = {
 		"AlertboxParent: AlertTitleParent AlertMsgParent AlertTitle AlertMsg AlertWindowBtnOK",
 		"DecisionBoxParent: DecisionTitleParent DecisionMsgParent DecisionBtnOKParent DecisionBtnCancelParent DecisionTitle DecisionMessage",
@@ -35,25 +35,30 @@ static class Scenes {
 		"AchievementWindow: Message",
 	};
 	static readonly Dictionary<string, string[]> Layout = new Dictionary<string, string[]> {
-		{ "Title", new[] {
+		{ "Title", Shared.Concat(new[] {
 			"TitleScreenParent: TitleScreenLogo TitleScreenWelcomeParent TitleScreenMainNavBG btnPlay TitleScreenSubMenu TitleScreenSubMenuBG TitleScreenCopyright TitleScreenAchievementParent btnLogout",
 			"TitleScreenSubMenu: btnHowTo btnLeaderboard btnMoreGames btnAbout btnAchievements",
 			"TitleScreenWelcomeParent: WelcomeMessage",
-			"LoginScreenParent: btnLoginCancel btnLoginConnect userInputLoginEmailTransform",
-			"ChooseUserNameParent: btnUsernameCancel btnUsernameNext userInputLoginUsernameTransform",
-			"NewGameJoinGameParent: btnInvitationCreate btnInvitationCancel InviteScrollView LabelParent InvitationGroupParent",
-			"WaitingRoomParent: NameSlotParent# StatusParent# BtnEditParent# btnWaitingRoomStart btnWaitingRoomLeave btnWaitingRoomChatSend BtnChatInputField ChatBG ChatTextParent userInputWaitingRoomChatTransform WaitingRoomDefaultInputMessage",
+			"LoginScreenParent: userInputLoginEmailTransform btnLoginConnect btnLoginCancel",
+			"ChooseUserNameParent: userInputLoginUsernameTransform btnUsernameNext btnUsernameCancel",
+			"NewGameJoinGameParent: LabelParent InviteScrollView InvitationGroupParent btnInvitationCreate btnInvitationCancel",
+			"WaitingRoomParent: NameSlotParent0 StatusParent0 NameSlotParent1 StatusParent1 NameSlotParent2 StatusParent2 NameSlotParent3 StatusParent3 " +
+				"BtnEditParent0 BtnEditParent1 BtnEditParent2 BtnEditParent3 btnWaitingRoomStart btnWaitingRoomLeave ChatBG ChatTextParent " +
+				"userInputWaitingRoomChatTransform WaitingRoomDefaultInputMessage BtnChatInputField btnWaitingRoomChatSend",
 			"BtnEditParent1: btnWaitingRoomAddSlot02 btnWaitingRoomDeleteSlot02",
 			"BtnEditParent2: btnWaitingRoomAddSlot03 btnWaitingRoomDeleteSlot03",
 			"BtnEditParent3: btnWaitingRoomAddSlot04 btnWaitingRoomDeleteSlot04",
-			"SearchUserParent: btnSearchUser btnSearchBack FriendListScrollView FriendsGroupParent SearchLabelParent LabelFriendsAvailableParent userInputSearchUsernameTransform",
-			"LeaderboardParent: btnLeaderboardBack btnLeaderboardScrollView ItemsParent LabelParent#",
+			"SearchUserParent: SearchLabelParent userInputSearchUsernameTransform btnSearchUser LabelFriendsAvailableParent FriendListScrollView FriendsGroupParent btnSearchBack",
+			"LeaderboardParent: LabelParent0 LabelParent1 LabelParent2 btnLeaderboardScrollView ItemsParent btnLeaderboardBack",
+			"GUI_Title: InvitePopParent",
 			"InvitePopParent: InvitePopChild",
-		} },
-		{ "Main", new[] {
+		}).ToArray() },
+		{ "Main", Shared.Concat(new[] {
+			"GUI_Table: PlayerSeatText# PlayerSeatCashText#",
+			"GUI_Table: StatusText StatusMessageWindowParent ChatTextParent BtnChatInputField BtnChatSend BtnMenu BtnPlay BtnPass MyHandParent",
 			"StatusMessageWindowParent: StatusMessageText",
 			"PlayerCardPivot#: PlayerCardParent#",
-		} },
+		}).ToArray() },
 		{ "Reconnect", new string[0] },
 	};
 
@@ -111,7 +116,7 @@ static class Scenes {
 				cam.AddComponent<Camera>();
 			}
 		}
-		Builder b = new Builder(new GameObject(scene == "Main" ? "GUI_Table" : scene == "Title" ? "GUI_Title" : "GUI_NoInternet"), Shared.Concat(Layout[scene]));
+		Builder b = new Builder(new GameObject(scene == "Main" ? "GUI_Table" : scene == "Title" ? "GUI_Title" : "GUI_NoInternet"), Layout[scene]);
 		GameObject global = new GameObject("GlobalScripts");
 		List<string> types = Components[scene].Split(' ').ToList();
 		if (scene == "Title" && android) {
@@ -127,10 +132,8 @@ static class Scenes {
 		}
 		if (scene == "Title") {
 			b.Obj("InvitePopChild").AddComponent(typeof(GUI_Title_BtnInvitePop));
-			b.Obj("BtnChatInputField");
 		}
 		if (scene == "Main") {
-			b.Obj("AlertWindowBtnOK");
 			b.Obj("MyHandParent").transform.localPosition = new Vector3(-4.8f, -2.5f, 0);
 		}
 		// Every screen but the title screen starts hidden: behind the camera and transparent.
@@ -157,7 +160,8 @@ static class Scenes {
 	/// <summary>The screens of the loaded scene, found on its GUI_TitleScreenController.</summary>
 	public static List<GameObject> ScreenObjects() {
 		List<GameObject> screens = new List<GameObject>();
-		GUI_TitleScreenController controller = GUI_TitleScreenController.Instance;
+		GameObject global = GameObject.Find("/GlobalScripts");
+		GUI_TitleScreenController controller = global == null ? null : global.GetComponent<GUI_TitleScreenController>();
 		if (controller != null) {
 			foreach (string field in ScreenFields) {
 				GameObject screen = (GameObject)typeof(GUI_TitleScreenController).GetField(field).GetValue(controller);
@@ -169,26 +173,28 @@ static class Scenes {
 		return screens;
 	}
 
-	static object GetComponent(GameObject go, Type type) {
-		MethodInfo get = typeof(GameObject).GetMethods().First(m => m.Name == "GetComponent" && m.IsGenericMethodDefinition);
-		return get.MakeGenericMethod(type).Invoke(go, null);
-	}
-
 	/// <summary>Makes the objects of one scene (or one prefab) by name, each once.</summary>
 	class Builder {
 		readonly Dictionary<string, GameObject> objects = new Dictionary<string, GameObject>();
 		readonly Dictionary<string, string> parents = new Dictionary<string, string>();
 		readonly GameObject group;
 
-		public Builder(GameObject group, IEnumerable<string> layout) {
+		// Knows the layout, then makes its objects in the order it lists them.
+		public Builder(GameObject group, string[] layout) {
 			this.group = group;
+			objects[group.name] = group;
+			List<string> order = new List<string>();
 			foreach (string line in layout) {
 				string[] parts = line.Split(':');
-				foreach (string child in parts[1].Split(' ', StringSplitOptions.RemoveEmptyEntries)) {
-					for (int i = 0; i < (child.Contains('#') || parts[0].Contains('#') ? 4 : 1); i++) {
-						parents[child.Replace("#", i.ToString())] = parts[0].Replace("#", i.ToString());
+				for (int i = 0; i < (line.Contains('#') ? 4 : 1); i++) {
+					foreach (string child in parts[1].Split(' ', StringSplitOptions.RemoveEmptyEntries)) {
+						order.Add(child.Replace("#", i.ToString()));
+						parents[order[order.Count - 1]] = parts[0].Replace("#", i.ToString());
 					}
 				}
+			}
+			foreach (string name in order) {
+				Obj(name);
 			}
 		}
 
@@ -226,7 +232,7 @@ static class Scenes {
 			}
 			if (typeof(Component).IsAssignableFrom(type)) {
 				GameObject go = Obj(name);
-				return GetComponent(go, type) ?? go.AddComponent(type);
+				return go.GetComponent(type) ?? go.AddComponent(type);
 			}
 			ConstructorInfo make = type.GetConstructor(Type.EmptyTypes);
 			if (make == null || type.IsAbstract) {
@@ -241,7 +247,7 @@ static class Scenes {
 		public void Fill(Component component) {
 			foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)) {
 				Type type = field.FieldType;
-				if (field.FieldType == typeof(bool) && field.Name == "EnableResize") {
+				if (type == typeof(bool) && field.Name == "EnableResize") {
 					field.SetValue(component, true);
 				}
 				if (Skip.Contains(field.Name)) {
@@ -261,7 +267,7 @@ static class Scenes {
 					}
 				} else if (typeof(Object).IsAssignableFrom(type) && field.GetValue(component) == null) {
 					// A component the holder's own object carries (its AudioSource) is the one given.
-					object own = typeof(Component).IsAssignableFrom(type) && type != typeof(Transform) ? GetComponent(component.gameObject, type) : null;
+					object own = typeof(Component).IsAssignableFrom(type) && type != typeof(Transform) ? component.GetComponent(type) : null;
 					field.SetValue(component, own ?? Ref(field.Name, type));
 				}
 			}

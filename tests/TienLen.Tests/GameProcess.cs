@@ -54,6 +54,19 @@ public sealed class GameProcess : IDisposable {
 		return "test-" + Guid.NewGuid().ToString("N").Substring(0, 8);
 	}
 
+	/// <summary>
+	/// From the login screen of a new device: a new e-mail, then a free user name, up to the title.
+	/// </summary>
+	public void Register(string userName) {
+		WaitForScreen("[screen] LoginScreenParent");
+		Send("type " + userName + "@example.com");
+		Send("click btnLoginConnect");
+		WaitForScreen("[screen] ChooseUserNameParent");
+		Send("type " + userName);
+		Send("click btnUsernameNext");
+		WaitForScreen("Username: " + userName);
+	}
+
 	public void Send(string command) {
 		process.StandardInput.WriteLine(command);
 		process.StandardInput.Flush();
