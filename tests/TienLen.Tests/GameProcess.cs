@@ -7,6 +7,9 @@ using System.Net.Sockets;
 using System.Threading;
 using Xunit;
 
+// The jobs' tests start processes and the rules tests share the engine's Random: one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 /// <summary>
 /// Runs the servers stand-in or a Player as a process, as a user would from the README, and reads
 /// its lines.
