@@ -77,16 +77,8 @@ public class NetworkGameState
 		json["sequenceId"] = SequenceId;
 		json["playerIds"] = PlayerIds;
 		json["playerSeatOrdering"] = PlayerSeatOrdering;
-		Dictionary<string, string> names = new Dictionary<string, string>();
-		foreach (KeyValuePair<long, string> entry in PlayerUserNameMap) {
-			names[entry.Key.ToString()] = entry.Value;
-		}
-		json["playerUserNameMap"] = names;
-		Dictionary<string, int> presence = new Dictionary<string, int>();
-		foreach (KeyValuePair<long, WaitingRoomPlayerState> entry in AccountGamePresence) {
-			presence[entry.Key.ToString()] = (int)entry.Value;
-		}
-		json["accountGamePresence"] = presence;
+		json["playerUserNameMap"] = PlayerUserNameMap;
+		json["accountGamePresence"] = AccountGamePresence;
 		json["disconnectedPlayerIds"] = DisconnectedPlayerIds;
 		json["passedPlayerIds"] = PassedPlayerIds;
 		json["wonPlayerIds"] = WonPlayerIds;

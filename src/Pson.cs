@@ -1,7 +1,5 @@
 using UnityEngine;
-using System;
 using System.Collections;
-using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Text.Encodings.Web;
@@ -30,43 +28,24 @@ public class Pson {
 	}
 
 	private void Write(Utf8JsonWriter writer, object value) {
-		if (value == null) {
-			writer.WriteNullValue();
-		} else if (value is PsonObject) {
+		if (value is PsonObject) {
 			((PsonObject)value).Element.WriteTo(writer);
-		} else if (value is string) {
-			writer.WriteStringValue((string)value);
-		} else if (value is bool) {
-			writer.WriteBooleanValue((bool)value);
-		} else if (value is Enum) {
-			writer.WriteNumberValue(Convert.ToInt64(value));
-		} else if (value is float) {
-			writer.WriteNumberValue((float)value);
-		} else if (value is double) {
-			writer.WriteNumberValue((double)value);
-		} else if (value is decimal) {
-			writer.WriteNumberValue((decimal)value);
-		} else if (value is IConvertible && ((IConvertible)value).GetTypeCode() >= TypeCode.SByte && ((IConvertible)value).GetTypeCode() <= TypeCode.UInt64) {
-			if (value is ulong) {
-				writer.WriteNumberValue((ulong)value);
-			} else {
-				writer.WriteNumberValue(Convert.ToInt64(value));
-			}
 		} else if (value is IDictionary) {
 			writer.WriteStartObject();
 			foreach (DictionaryEntry entry in (IDictionary)value) {
-				writer.WritePropertyName(Convert.ToString(entry.Key, CultureInfo.InvariantCulture));
+				writer.WritePropertyName(entry.Key.ToString());
 				Write(writer, entry.Value);
 			}
 			writer.WriteEndObject();
-		} else if (value is IEnumerable) {
+		} else if (value is IEnumerable && !(value is string)) {
 			writer.WriteStartArray();
 			foreach (object item in (IEnumerable)value) {
 				Write(writer, item);
 			}
 			writer.WriteEndArray();
 		} else {
-			JsonSerializer.Serialize(writer, value, value.GetType());
+			// Text, numbers, enums (as numbers), booleans and null.
+			JsonSerializer.Serialize(writer, value);
 		}
 	}
 }
