@@ -241,6 +241,10 @@ static class Program {
 		try {
 			List<GameObject> screens = Scenes.ScreenObjects();
 			Engine.Log("[scene] " + Application.loadedLevelName);
+			// How much of the scene the view takes in: the small layouts narrow it.
+			if (Camera.main != null) {
+				Engine.Log("[camera] fov " + Camera.main.fieldOfView.ToString("0.##", CultureInfo.InvariantCulture));
+			}
 			foreach (GameObject screen in screens.Where(Visible)) {
 				Engine.Log("[screen] " + screen.name);
 				Texts(screen, null);
@@ -274,7 +278,10 @@ static class Program {
 		}
 		TextMesh text = go.GetComponent<TextMesh>();
 		if (text != null && !string.IsNullOrEmpty(text.text) && Shown(go)) {
-			Engine.Log("  \"" + text.text.Replace("\n", "\\n") + "\"");
+			// A text drawn in a material of its own (a highlight, a colour) names it.
+			Renderer r = go.GetComponent<Renderer>();
+			string material = r == null ? "" : r.material.name;
+			Engine.Log("  \"" + text.text.Replace("\n", "\\n") + "\"" + (material.Length > 0 ? " (" + material + ")" : ""));
 		}
 		foreach (Transform child in go.transform) {
 			Texts(child.gameObject, skip);

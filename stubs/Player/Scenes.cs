@@ -9,7 +9,7 @@ using System.Reflection;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
-static class Scenes {
+public static class Scenes {
 	/// <summary>The fields of GUI_TitleScreenController that are screens, in the order `show` lists them.</summary>
 	public static readonly string[] ScreenFields = ("TitleScreenParent LoginScreenParent ChooseUserNameParent NewGameInviteParent WaitingRoomParent " +
 		"SearchUserParent LeaderboardParent AlertboxParent DecisionBoxParent WaitIndicatorParent").Split(' ');
