@@ -43,8 +43,10 @@ public class iTween {
 		tweens.Add(t);
 	}
 
+	// As iTween does, a tween that starts ends the running ones of the same kind on its object.
 	static void Capture(Tween t) {
 		t.captured = true;
+		tweens.RemoveAll(o => o != t && o.captured && o.target == t.target && o.kind == t.kind);
 		t.from = t.kind == "MoveAdd" && !Bool(args: t.args, key: "islocal", fallback: false) ? t.target.transform.position : t.target.transform.localPosition;
 	}
 
@@ -53,6 +55,7 @@ public class iTween {
 		double now = Time.time;
 		foreach (Tween t in tweens.ToArray()) {
 			if (!t.target) { tweens.Remove(t); continue; }
+			if (!tweens.Contains(t)) continue;
 			if (!t.captured && t.start <= now) Capture(t);
 			if (t.end > now) continue;
 			tweens.Remove(t);
