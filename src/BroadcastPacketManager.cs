@@ -13,28 +13,23 @@ using System.Threading;
 /// contents wait, by type, until they are popped. The link is read on a background thread; every
 /// other member is called from the game's thread.
 /// </summary>
-public class BroadcastPacketManager
-{
+public class BroadcastPacketManager {
 	private const string AccountAddressPrefix = "com.welsarex.tienlen.account/";
 	private const string GameAddressPrefix = "com.welsarex.tienlen.game/";
 	// Packets of a type nobody pops are kept up to this count.
 	private const int MaxPacketsPerType = 1000;
 
 	private static BroadcastPacketManager instance;
-	public static BroadcastPacketManager Instance
-	{
-		get
-		{
-			if (instance == null)
-			{
+	public static BroadcastPacketManager Instance {
+		get {
+			if (instance == null) {
 				instance = new BroadcastPacketManager();
 			}
 			return instance;
 		}
 	}
 
-	private class Packet
-	{
+	private class Packet {
 		public string Address;
 		public PsonObject Content;
 	}
@@ -49,8 +44,7 @@ public class BroadcastPacketManager
 	private Dictionary<string, List<Packet>> packets = new Dictionary<string, List<Packet>>();
 	private List<string> logLines = new List<string>();
 
-	private BroadcastPacketManager()
-	{
+	private BroadcastPacketManager() {
 		checkConnectionAddress = "com.welsarex.tienlen.checkconnection/" + CheckConnection.Identifier;
 		Thread thread = new Thread(Run);
 		thread.IsBackground = true;
@@ -58,26 +52,21 @@ public class BroadcastPacketManager
 		thread.Start();
 	}
 
-	public bool IsConnected
-	{
-		get
-		{
+	public bool IsConnected {
+		get {
 			Refresh();
-			lock (sync)
-			{
+			lock (sync) {
 				return client != null;
 			}
 		}
 	}
 
-	public void Send(string type, string address, string content)
-	{
+	public void Send(string type, string address, string content) {
 		Refresh();
 		// Raw line breaks in JSON are only whitespace, and one packet must stay on one line.
 		content = content.Replace('\r', ' ').Replace('\n', ' ');
 		Pson pson = new Pson();
-		lock (sync)
-		{
+		lock (sync) {
 			Write("{\"op\":\"send\",\"type\":" + pson.Encode(type) + ",\"address\":" + pson.Encode(address) + ",\"content\":" + content + "}");
 		}
 	}
@@ -85,15 +74,12 @@ public class BroadcastPacketManager
 	/// <summary>
 	/// Sends to the game this manager is connected to; nothing goes out without one.
 	/// </summary>
-	public void SendToGame(string type, string content)
-	{
+	public void SendToGame(string type, string content) {
 		string address;
-		lock (sync)
-		{
+		lock (sync) {
 			address = gameAddress;
 		}
-		if (address != null)
-		{
+		if (address != null) {
 			Send(type, address, content);
 		}
 	}
@@ -101,18 +87,14 @@ public class BroadcastPacketManager
 	/// <summary>
 	/// The contents of the packets of that type received since the last pop, oldest first.
 	/// </summary>
-	public List<PsonObject> PopPackets(string type)
-	{
+	public List<PsonObject> PopPackets(string type) {
 		Refresh();
 		List<PsonObject> contents = new List<PsonObject>();
-		lock (sync)
-		{
+		lock (sync) {
 			List<Packet> list;
-			if (packets.TryGetValue(type, out list))
-			{
+			if (packets.TryGetValue(type, out list)) {
 				packets.Remove(type);
-				foreach (Packet packet in list)
-				{
+				foreach (Packet packet in list) {
 					contents.Add(packet.Content);
 				}
 			}
@@ -125,16 +107,14 @@ public class BroadcastPacketManager
 	/// sequence 0 a new game hosted by the local player, to be sent; with -1 an empty state that
 	/// waits for the real one.
 	/// </summary>
-	public void ConnectGame(long gameId, long sequenceId = 0)
-	{
+	public void ConnectGame(long gameId, long sequenceId = 0) {
 		Refresh();
 		SetGameAddress(GameAddressPrefix + gameId);
 
 		NetworkGameState state = new NetworkGameState();
 		state.GameId = gameId;
 		state.SequenceId = sequenceId;
-		if (sequenceId == 0)
-		{
+		if (sequenceId == 0) {
 			long id = VALRIVIAAccountSettings.Id;
 			state.PlayerIds.Add(id);
 			state.PlayerSeatOrdering.Add(id);
@@ -148,8 +128,7 @@ public class BroadcastPacketManager
 	/// <summary>
 	/// Leaves the address of the game; its packets not popped yet are dropped.
 	/// </summary>
-	public void LeaveGame()
-	{
+	public void LeaveGame() {
 		SetGameAddress(null);
 	}
 
@@ -158,11 +137,9 @@ public class BroadcastPacketManager
 	/// by itself a second later, subscribed again to the check-connection address and to the account
 	/// then logged in.
 	/// </summary>
-	public void Disconnect()
-	{
+	public void Disconnect() {
 		Refresh();
-		lock (sync)
-		{
+		lock (sync) {
 			gameAddress = null;
 			packets.Clear();
 			Close();
@@ -171,25 +148,19 @@ public class BroadcastPacketManager
 		Debug.Log("Broadcast disconnected");
 	}
 
-	private void SetGameAddress(string address)
-	{
-		lock (sync)
-		{
-			if (gameAddress == address)
-			{
+	private void SetGameAddress(string address) {
+		lock (sync) {
+			if (gameAddress == address) {
 				return;
 			}
-			if (gameAddress != null)
-			{
+			if (gameAddress != null) {
 				Write(Operation("unsubscribe", gameAddress));
-				foreach (List<Packet> list in packets.Values)
-				{
+				foreach (List<Packet> list in packets.Values) {
 					list.RemoveAll(packet => packet.Address == gameAddress);
 				}
 			}
 			gameAddress = address;
-			if (gameAddress != null)
-			{
+			if (gameAddress != null) {
 				Write(Operation("subscribe", gameAddress));
 			}
 		}
@@ -198,77 +169,59 @@ public class BroadcastPacketManager
 	/// <summary>
 	/// Follows the logged-in account and prints what the reading thread had to say.
 	/// </summary>
-	private void Refresh()
-	{
+	private void Refresh() {
 		long id = VALRIVIAAccountSettings.Id;
 		List<string> lines;
-		lock (sync)
-		{
-			if (id != accountId)
-			{
-				if (accountId != 0)
-				{
+		lock (sync) {
+			if (id != accountId) {
+				if (accountId != 0) {
 					Write(Operation("unsubscribe", AccountAddressPrefix + accountId));
 				}
 				accountId = id;
-				if (accountId != 0)
-				{
+				if (accountId != 0) {
 					Write(Operation("subscribe", AccountAddressPrefix + accountId));
 				}
 			}
 			lines = logLines;
 			logLines = new List<string>();
 		}
-		foreach (string line in lines)
-		{
+		foreach (string line in lines) {
 			Debug.Log(line);
 		}
 	}
 
-	private void Run()
-	{
+	private void Run() {
 		bool wasConnected = false;
-		while (true)
-		{
+		while (true) {
 			TcpClient tcp = new TcpClient();
-			try
-			{
+			try {
 				tcp.Connect(VALRIVIAConstants.BaseUri.Host, VALRIVIAConstants.BroadcastPort);
 				StreamReader reader = new StreamReader(tcp.GetStream(), new UTF8Encoding(false));
-				lock (sync)
-				{
+				lock (sync) {
 					client = tcp;
 					writer = new StreamWriter(tcp.GetStream(), new UTF8Encoding(false));
 					Write(Operation("subscribe", checkConnectionAddress));
-					if (accountId != 0)
-					{
+					if (accountId != 0) {
 						Write(Operation("subscribe", AccountAddressPrefix + accountId));
 					}
-					if (gameAddress != null)
-					{
+					if (gameAddress != null) {
 						Write(Operation("subscribe", gameAddress));
 					}
 					logLines.Add("Broadcast connected");
 				}
 				wasConnected = true;
 				string line;
-				while ((line = reader.ReadLine()) != null)
-				{
+				while ((line = reader.ReadLine()) != null) {
 					Receive(line);
 				}
-			}
-			catch (Exception)
-			{
+			} catch (Exception) {
 				// Refused or broken; tried again below.
 			}
-			lock (sync)
-			{
-				if (client == tcp)
-				{
+			lock (sync) {
+				if (client == tcp) {
 					Close();
 				}
-				if (wasConnected)
-				{
+				if (wasConnected) {
 					logLines.Add("Broadcast link down");
 				}
 			}
@@ -278,72 +231,55 @@ public class BroadcastPacketManager
 		}
 	}
 
-	private void Receive(string line)
-	{
-		if (line.Trim().Length == 0)
-		{
+	private void Receive(string line) {
+		if (line.Trim().Length == 0) {
 			return;
 		}
-		try
-		{
+		try {
 			PsonObject packet = new Pson().Decode(line);
 			string type = packet["type"].StringValue;
 			Packet received = new Packet();
 			received.Address = packet["address"].StringValue;
 			received.Content = packet["content"];
-			lock (sync)
-			{
+			lock (sync) {
 				List<Packet> list;
-				if (!packets.TryGetValue(type, out list))
-				{
+				if (!packets.TryGetValue(type, out list)) {
 					list = new List<Packet>();
 					packets[type] = list;
 				}
 				list.Add(received);
-				if (list.Count > MaxPacketsPerType)
-				{
+				if (list.Count > MaxPacketsPerType) {
 					list.RemoveAt(0);
 				}
 			}
-		}
-		catch (Exception ex)
-		{
-			lock (sync)
-			{
+		} catch (Exception ex) {
+			lock (sync) {
 				logLines.Add("Broadcast packet not read: " + ex.Message);
 			}
 		}
 	}
 
-	private static string Operation(string op, string address)
-	{
+	private static string Operation(string op, string address) {
 		Pson pson = new Pson();
 		return "{\"op\":" + pson.Encode(op) + ",\"address\":" + pson.Encode(address) + "}";
 	}
 
 	// Call with sync held. Without a link the line is dropped; a failed write drops the link.
-	private void Write(string line)
-	{
-		if (writer == null)
-		{
+	private void Write(string line) {
+		if (writer == null) {
 			return;
 		}
-		try
-		{
+		try {
 			writer.Write(line + "\n");
 			writer.Flush();
-		}
-		catch (Exception)
-		{
+		} catch (Exception) {
 			Close();
 		}
 	}
 
 	// Call with sync held.
-	private void Close()
-	{
-		if (client != null)
-		{
+	private void Close() {
+		if (client != null) {
 			client.Close();
 		}
 		client = null;

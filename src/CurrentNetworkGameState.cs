@@ -7,8 +7,7 @@ using System.Collections.Generic;
 /// Lives on /GlobalScripts of the Title and Main scenes; the state itself is static, so it outlives
 /// the scenes. Once a frame it reads the game's packets and sends the state when it was marked.
 /// </summary>
-public class CurrentNetworkGameState : MonoBehaviour
-{
+public class CurrentNetworkGameState : MonoBehaviour {
 	public static NetworkGameState State;
 	public static Dictionary<long, int> PlayerCoins = new Dictionary<long, int>();
 
@@ -21,99 +20,81 @@ public class CurrentNetworkGameState : MonoBehaviour
 	private float nextInvitationTime;
 
 	private static CurrentNetworkGameState instance;
-	public static CurrentNetworkGameState Instance
-	{
-		get
-		{
-			if (instance == null)
-			{
+	public static CurrentNetworkGameState Instance {
+		get {
+			if (instance == null) {
 				instance = GameObject.Find("/GlobalScripts").GetComponent<CurrentNetworkGameState>();
 			}
 			return instance;
 		}
 	}
 
-	private static long LocalId
-	{
+	private static long LocalId {
 		get { return VALRIVIAAccountSettings.Id; }
 	}
 
 	/// <summary>
 	/// A state whose sequence is 0 or more; -1 is a game still waiting for its state.
 	/// </summary>
-	public static bool HasState
-	{
+	public static bool HasState {
 		get { return State != null && State.SequenceId >= 0; }
 	}
 
-	public static bool IsLocalPlayerCurrentPlayer
-	{
+	public static bool IsLocalPlayerCurrentPlayer {
 		get { return HasState && State.IsStarted && !IsMatchOver() && State.CurrentPlayerId == LocalId; }
 	}
 
-	public static bool IsHost()
-	{
+	public static bool IsHost() {
 		return State != null && State.PlayerSeatOrdering.Count > 0 && State.PlayerSeatOrdering[0] == LocalId;
 	}
 
-	public static TienLenHand GetLocalHand()
-	{
-		if (State != null && State.PlayerHands.ContainsKey(LocalId))
-		{
+	public static TienLenHand GetLocalHand() {
+		if (State != null && State.PlayerHands.ContainsKey(LocalId)) {
 			return State.PlayerHands[LocalId];
 		}
 		return new TienLenHand();
 	}
 
-	public static int GetLocalPlayerSeatIndex()
-	{
+	public static int GetLocalPlayerSeatIndex() {
 		return State.PlayerSeatOrdering.IndexOf(LocalId);
 	}
 
 	/// <summary>
 	/// The seat counted from the local player's, who sits at 0; -1 for a player not seated.
 	/// </summary>
-	public static int GetRelativeSeatIndexById(long id)
-	{
+	public static int GetRelativeSeatIndexById(long id) {
 		int seat = State.PlayerSeatOrdering.IndexOf(id);
-		if (seat < 0)
-		{
+		if (seat < 0) {
 			return -1;
 		}
 		int local = GetLocalPlayerSeatIndex();
-		if (local < 0)
-		{
+		if (local < 0) {
 			local = 0;
 		}
 		int count = State.PlayerSeatOrdering.Count;
 		return (seat - local + count) % count;
 	}
 
-	public static long GetCurrentPlayerId()
-	{
+	public static long GetCurrentPlayerId() {
 		return State.CurrentPlayerId;
 	}
 
 	/// <summary>
 	/// Over once fewer than two connected players still hold cards.
 	/// </summary>
-	public static bool IsMatchOver()
-	{
+	public static bool IsMatchOver() {
 		return State != null && State.IsStarted && GetPlayersHoldingCards().Count < 2;
 	}
 
-	public static void MarkNeedsToSendUpdate()
-	{
+	public static void MarkNeedsToSendUpdate() {
 		needsToSendUpdate = true;
 	}
 
 	/// <summary>
 	/// Sends a marked state first, then leaves the game's address and drops the state and coins.
 	/// </summary>
-	public static void Clear()
-	{
-		if (needsToSendUpdate)
-		{
+	public static void Clear() {
+		if (needsToSendUpdate) {
 			SendUpdate();
 		}
 		BroadcastPacketManager.Instance.LeaveGame();
@@ -123,8 +104,7 @@ public class CurrentNetworkGameState : MonoBehaviour
 	/// <summary>
 	/// Takes the state of a game just connected to (see BroadcastPacketManager.ConnectGame).
 	/// </summary>
-	public static void SetState(NetworkGameState state, bool markToSend)
-	{
+	public static void SetState(NetworkGameState state, bool markToSend) {
 		State = state;
 		PlayerCoins = new Dictionary<long, int>();
 		needsToSendUpdate = markToSend;
@@ -135,29 +115,22 @@ public class CurrentNetworkGameState : MonoBehaviour
 	/// A state of the same game with a higher sequence replaces the held one; the local passes and
 	/// the order the local player gave its hand stay. Returns whether it was taken.
 	/// </summary>
-	public static bool ReceiveState(NetworkGameState received, long localId)
-	{
-		if (State == null || received.GameId != State.GameId || received.SequenceId <= State.SequenceId)
-		{
+	public static bool ReceiveState(NetworkGameState received, long localId) {
+		if (State == null || received.GameId != State.GameId || received.SequenceId <= State.SequenceId) {
 			return false;
 		}
 		received.LocalPasses = State.LocalPasses;
-		if (State.PlayerHands.ContainsKey(localId) && received.PlayerHands.ContainsKey(localId))
-		{
+		if (State.PlayerHands.ContainsKey(localId) && received.PlayerHands.ContainsKey(localId)) {
 			List<Card> cards = received.PlayerHands[localId].Cards;
 			List<Card> ordered = new List<Card>();
-			foreach (Card card in State.PlayerHands[localId].Cards)
-			{
+			foreach (Card card in State.PlayerHands[localId].Cards) {
 				Card kept = cards.Find(c => c.Id == card.Id);
-				if (kept != null)
-				{
+				if (kept != null) {
 					ordered.Add(kept);
 				}
 			}
-			foreach (Card card in cards)
-			{
-				if (!ordered.Contains(card))
-				{
+			foreach (Card card in cards) {
+				if (!ordered.Contains(card)) {
 					ordered.Add(card);
 				}
 			}
@@ -172,10 +145,8 @@ public class CurrentNetworkGameState : MonoBehaviour
 	/// <summary>
 	/// Seats a player not yet seated while fewer than four are, and invites them.
 	/// </summary>
-	public static void AddPlayer(long id, string name)
-	{
-		if (!HasState || State.PlayerIds.Contains(id) || State.PlayerSeatOrdering.Count >= 4)
-		{
+	public static void AddPlayer(long id, string name) {
+		if (!HasState || State.PlayerIds.Contains(id) || State.PlayerSeatOrdering.Count >= 4) {
 			return;
 		}
 		State.PlayerIds.Add(id);
@@ -186,10 +157,8 @@ public class CurrentNetworkGameState : MonoBehaviour
 		MarkNeedsToSendUpdate();
 	}
 
-	public static void RemovePlayerAtSeat(int seat)
-	{
-		if (HasState && seat >= 0 && seat < State.PlayerSeatOrdering.Count)
-		{
+	public static void RemovePlayerAtSeat(int seat) {
+		if (HasState && seat >= 0 && seat < State.PlayerSeatOrdering.Count) {
 			RemovePlayer(State.PlayerSeatOrdering[seat]);
 			MarkNeedsToSendUpdate();
 		}
@@ -198,25 +167,21 @@ public class CurrentNetworkGameState : MonoBehaviour
 	/// <summary>
 	/// Before the match starts the local player leaves its seat, and the state goes out at once.
 	/// </summary>
-	public static void SendGameLeave()
-	{
-		if (HasState && !State.IsStarted && State.PlayerIds.Contains(LocalId))
-		{
+	public static void SendGameLeave() {
+		if (HasState && !State.IsStarted && State.PlayerIds.Contains(LocalId)) {
 			RemovePlayer(LocalId);
 			SendUpdate();
 		}
 	}
 
-	private static void RemovePlayer(long id)
-	{
+	private static void RemovePlayer(long id) {
 		State.PlayerIds.Remove(id);
 		State.PlayerSeatOrdering.Remove(id);
 		State.AccountGamePresence.Remove(id);
 		State.PlayerUserNameMap.Remove(id);
 	}
 
-	private static void SendInvitation(long id)
-	{
+	private static void SendInvitation(long id) {
 		Dictionary<string, object> invitation = new Dictionary<string, object>();
 		invitation["gameId"] = State.GameId;
 		invitation["fromUserId"] = LocalId;
@@ -231,34 +196,24 @@ public class CurrentNetworkGameState : MonoBehaviour
 	/// <summary>
 	/// Deals 13 cards to each seated player in seat order; the holder of the lowest card leads.
 	/// </summary>
-	public static void SetStartGame()
-	{
+	public static void SetStartGame() {
 		TienLenDeck deck = new TienLenDeck();
 		State.PlayerHands = new Dictionary<long, TienLenHand>();
 		TienLenCard lowest = null;
-		foreach (long id in State.PlayerSeatOrdering)
-		{
+		foreach (long id in State.PlayerSeatOrdering) {
 			TienLenHand hand = new TienLenHand();
-			for (int i = 0; i < 13; i++)
-			{
+			for (int i = 0; i < 13; i++) {
 				hand.Cards.Add(deck.TakeFromTop());
 			}
 			State.PlayerHands[id] = hand;
 			TienLenCard handLowest = hand.GetLowestRankCard();
-			if (lowest == null || handLowest.GetRank() < lowest.GetRank())
-			{
+			if (lowest == null || handLowest.GetRank() < lowest.GetRank()) {
 				lowest = handLowest;
 				State.CurrentPlayerId = id;
 			}
 		}
 		State.PrevPlayerId = State.CurrentPlayerId;
-		State.TableHand = new TienLenHand();
-		State.TableHandId = 0;
-		State.PrevHandRoundId = -1;
-		State.PassedPlayerIds.Clear();
-		State.WonPlayerIds.Clear();
-		State.DisconnectedPlayerIds.Clear();
-		State.LocalPasses = 0;
+		ClearTable();
 		State.IsStarted = true;
 		MarkNeedsToSendUpdate();
 	}
@@ -266,11 +221,9 @@ public class CurrentNetworkGameState : MonoBehaviour
 	/// <summary>
 	/// The local player plays these cards, or is told with a status message why not.
 	/// </summary>
-	public static void PlayHand(List<Card> cards)
-	{
+	public static void PlayHand(List<Card> cards) {
 		string refusal = PlayHand(LocalId, cards);
-		if (refusal != null)
-		{
+		if (refusal != null) {
 			GUI_StatusMessage.Instance.ShowMessage(refusal);
 		}
 	}
@@ -278,25 +231,20 @@ public class CurrentNetworkGameState : MonoBehaviour
 	/// <summary>
 	/// Plays the cards of that player; returns why not, or null when they were played.
 	/// </summary>
-	public static string PlayHand(long playerId, List<Card> cards)
-	{
+	public static string PlayHand(long playerId, List<Card> cards) {
 		TienLenHand hand = new TienLenHand(new List<Card>(cards));
-		if (!hand.IsValid())
-		{
+		if (!hand.IsValid()) {
 			return "Not a valid hand.";
 		}
-		if (!hand.CanFollow(State.TableHand))
-		{
+		if (!hand.CanFollow(State.TableHand)) {
 			return "Your hand must beat the table.";
 		}
 		TienLenHand playerHand = State.PlayerHands[playerId];
-		if (State.PrevHandRoundId == -1 && !playerHand.IsLowestRankedCard(hand.GetLowestRankCard()))
-		{
+		if (State.PrevHandRoundId == -1 && !playerHand.IsLowestRankedCard(hand.GetLowestRankCard())) {
 			return "Your first hand must include your lowest card.";
 		}
 
-		foreach (Card card in cards)
-		{
+		foreach (Card card in cards) {
 			playerHand.Cards.RemoveAll(c => c.Id == card.Id);
 		}
 		State.TableHand = hand;
@@ -304,13 +252,11 @@ public class CurrentNetworkGameState : MonoBehaviour
 		State.PrevPlayerId = playerId;
 		State.PrevHandRoundId = State.TableHandId;
 
-		if (playerHand.Cards.Count == 0 || hand.IsInstantWin())
-		{
+		if (playerHand.Cards.Count == 0 || hand.IsInstantWin()) {
 			State.WonPlayerIds.Add(playerId);
 		}
 		List<long> holding = GetPlayersHoldingCards();
-		if (holding.Count == 1)
-		{
+		if (holding.Count == 1) {
 			State.WonPlayerIds.Add(holding[0]);
 		}
 
@@ -324,34 +270,27 @@ public class CurrentNetworkGameState : MonoBehaviour
 	/// all of them but the one who played the table hand have passed, a new round starts, led by
 	/// that player or, if they finished or left, by the next one after them.
 	/// </summary>
-	public static void SetNextPlayer()
-	{
-		if (GetPlayersHoldingCards().Count < 2)
-		{
+	public static void SetNextPlayer() {
+		if (GetPlayersHoldingCards().Count < 2) {
 			// The match is over; the last play stays on the table.
 			return;
 		}
 		bool allPassed = true;
-		foreach (long id in State.PlayerSeatOrdering)
-		{
-			if (IsInPlay(id) && id != State.PrevPlayerId && !State.PassedPlayerIds.Contains(id))
-			{
+		foreach (long id in State.PlayerSeatOrdering) {
+			if (IsInPlay(id) && id != State.PrevPlayerId && !State.PassedPlayerIds.Contains(id)) {
 				allPassed = false;
 			}
 		}
 		// A leader who left before playing to an empty table hands the lead on as well.
 		bool leaderGone = State.TableHand.Cards.Count == 0 && !IsInPlay(State.PrevPlayerId);
-		if (allPassed || leaderGone)
-		{
+		if (allPassed || leaderGone) {
 			State.PassedPlayerIds.Clear();
 			State.TableHand = new TienLenHand();
 			State.TableHandId += 1;
 			long leader = IsInPlay(State.PrevPlayerId) ? State.PrevPlayerId : GetNextInPlay(State.PrevPlayerId);
 			State.PrevPlayerId = leader;
 			State.CurrentPlayerId = leader;
-		}
-		else
-		{
+		} else {
 			State.CurrentPlayerId = GetNextInPlay(State.CurrentPlayerId);
 		}
 	}
@@ -359,8 +298,7 @@ public class CurrentNetworkGameState : MonoBehaviour
 	/// <summary>
 	/// Sets and sends the local player's coins.
 	/// </summary>
-	public static void SendPlayerCoins()
-	{
+	public static void SendPlayerCoins() {
 		int coins = AchievementsManager.GetCoins();
 		PlayerCoins[LocalId] = coins;
 		Dictionary<string, object> content = new Dictionary<string, object>();
@@ -373,18 +311,23 @@ public class CurrentNetworkGameState : MonoBehaviour
 	/// Readies the same players for a new match; players who left lose their seats. The host sends
 	/// it. A match already started again is left alone.
 	/// </summary>
-	public static void SetRematch()
-	{
-		if (State == null || (State.IsStarted && !IsMatchOver()))
-		{
+	public static void SetRematch() {
+		if (State == null || (State.IsStarted && !IsMatchOver())) {
 			return;
 		}
-		foreach (long id in new List<long>(State.DisconnectedPlayerIds))
-		{
+		foreach (long id in new List<long>(State.DisconnectedPlayerIds)) {
 			RemovePlayer(id);
 		}
 		State.IsStarted = false;
 		State.PlayerHands = new Dictionary<long, TienLenHand>();
+		ClearTable();
+		if (IsHost()) {
+			MarkNeedsToSendUpdate();
+		}
+	}
+
+	// An empty table before the first hand, with no passes, finishers or disconnections.
+	private static void ClearTable() {
 		State.TableHand = new TienLenHand();
 		State.TableHandId = 0;
 		State.PrevHandRoundId = -1;
@@ -392,25 +335,17 @@ public class CurrentNetworkGameState : MonoBehaviour
 		State.WonPlayerIds.Clear();
 		State.DisconnectedPlayerIds.Clear();
 		State.LocalPasses = 0;
-		if (IsHost())
-		{
-			MarkNeedsToSendUpdate();
-		}
 	}
 
 	// Not finished and not left.
-	private static bool IsInPlay(long id)
-	{
+	private static bool IsInPlay(long id) {
 		return !State.WonPlayerIds.Contains(id) && !State.DisconnectedPlayerIds.Contains(id);
 	}
 
-	private static List<long> GetPlayersHoldingCards()
-	{
+	private static List<long> GetPlayersHoldingCards() {
 		List<long> holding = new List<long>();
-		foreach (long id in State.PlayerSeatOrdering)
-		{
-			if (IsInPlay(id) && State.PlayerHands.ContainsKey(id) && State.PlayerHands[id].Cards.Count > 0)
-			{
+		foreach (long id in State.PlayerSeatOrdering) {
+			if (IsInPlay(id) && State.PlayerHands.ContainsKey(id) && State.PlayerHands[id].Cards.Count > 0) {
 				holding.Add(id);
 			}
 		}
@@ -418,15 +353,12 @@ public class CurrentNetworkGameState : MonoBehaviour
 	}
 
 	// The next player round the seats after that one who is in play and has not passed.
-	private static long GetNextInPlay(long id)
-	{
+	private static long GetNextInPlay(long id) {
 		List<long> seats = State.PlayerSeatOrdering;
 		int seat = seats.IndexOf(id);
-		for (int i = 1; i <= seats.Count; i++)
-		{
+		for (int i = 1; i <= seats.Count; i++) {
 			long next = seats[(seat + i + seats.Count) % seats.Count];
-			if (IsInPlay(next) && !State.PassedPlayerIds.Contains(next))
-			{
+			if (IsInPlay(next) && !State.PassedPlayerIds.Contains(next)) {
 				return next;
 			}
 		}
@@ -437,87 +369,70 @@ public class CurrentNetworkGameState : MonoBehaviour
 
 	#region Sync
 
-	private void Update()
-	{
+	private void Update() {
 		ReadPackets();
 
-		if (State != null && State.SequenceId < 0 && !isFetching && Time.time >= nextFetchTime)
-		{
+		if (State != null && State.SequenceId < 0 && !isFetching && Time.time >= nextFetchTime) {
 			nextFetchTime = Time.time + 1;
 			StartCoroutine(FetchState());
 		}
 
-		if (HasState && !State.IsStarted && IsHost() && Time.time >= nextInvitationTime)
-		{
+		if (HasState && !State.IsStarted && IsHost() && Time.time >= nextInvitationTime) {
 			nextInvitationTime = Time.time + 2;
-			foreach (long id in State.PlayerSeatOrdering)
-			{
-				if (id != LocalId && (!State.AccountGamePresence.ContainsKey(id) || State.AccountGamePresence[id] != WaitingRoomPlayerState.Ready))
-				{
+			foreach (long id in State.PlayerSeatOrdering) {
+				if (id != LocalId && (!State.AccountGamePresence.ContainsKey(id) || State.AccountGamePresence[id] != WaitingRoomPlayerState.Ready)) {
 					SendInvitation(id);
 				}
 			}
 		}
 
-		if (HasState && !hasSentGameJoin && !IsHost() && BroadcastPacketManager.Instance.IsConnected)
-		{
+		if (HasState && !hasSentGameJoin && !IsHost() && BroadcastPacketManager.Instance.IsConnected) {
 			hasSentGameJoin = true;
 			Dictionary<string, object> join = new Dictionary<string, object>();
 			join["accountId"] = LocalId;
 			BroadcastPacketManager.Instance.SendToGame("gameJoin", new Pson().Encode(join));
 		}
 
-		if (needsToSendUpdate)
-		{
+		if (needsToSendUpdate) {
 			SendUpdate();
 		}
 	}
 
-	private static void ReadPackets()
-	{
+	private static void ReadPackets() {
 		BroadcastPacketManager manager = BroadcastPacketManager.Instance;
-		foreach (PsonObject content in manager.PopPackets("gameState"))
-		{
-			if (State != null)
-			{
+		foreach (PsonObject content in manager.PopPackets("gameState")) {
+			if (State != null) {
 				ReceiveState(new NetworkGameState(content), LocalId);
 			}
 		}
-		foreach (PsonObject content in manager.PopPackets("gameJoin"))
-		{
+		foreach (PsonObject content in manager.PopPackets("gameJoin")) {
 			long id = content["accountId"].LongValue;
 			if (IsHost() && State.PlayerIds.Contains(id)
-				&& (!State.AccountGamePresence.ContainsKey(id) || State.AccountGamePresence[id] != WaitingRoomPlayerState.Ready))
-			{
+				&& (!State.AccountGamePresence.ContainsKey(id) || State.AccountGamePresence[id] != WaitingRoomPlayerState.Ready)) {
 				State.AccountGamePresence[id] = WaitingRoomPlayerState.Ready;
 				MarkNeedsToSendUpdate();
 			}
 		}
-		foreach (PsonObject content in manager.PopPackets("playerCoins"))
-		{
+		foreach (PsonObject content in manager.PopPackets("playerCoins")) {
 			PlayerCoins[content["accountId"].LongValue] = (int)content["coins"].LongValue;
 		}
 	}
 
 	// A marked state goes out with the next sequence; while the link is down it stays marked.
-	private static void SendUpdate()
-	{
-		if (HasState && BroadcastPacketManager.Instance.IsConnected)
-		{
+	private static void SendUpdate() {
+		if (HasState && BroadcastPacketManager.Instance.IsConnected) {
 			State.SequenceId += 1;
 			BroadcastPacketManager.Instance.SendToGame("gameState", State.ToJson());
 			needsToSendUpdate = false;
 		}
 	}
 
-	private IEnumerator FetchState()
-	{
+	private IEnumerator FetchState() {
 		isFetching = true;
 		VALRIVIAGetGameState getGameState = new VALRIVIAGetGameState();
 		yield return StartCoroutine(getGameState.Process());
 		isFetching = false;
-		if (getGameState.Success && State != null)
-		{
+		if (getGameState.Success && State != null) {
 			ReceiveState(getGameState.NetworkGameState, LocalId);
 		}
 	}
@@ -527,8 +442,7 @@ public class CurrentNetworkGameState : MonoBehaviour
 	/// <summary>
 	/// From the title: the background moves back and the new-game screen comes forward.
 	/// </summary>
-	public IEnumerator HandlePlay()
-	{
+	public IEnumerator HandlePlay() {
 		GUI_TitleScreenController.Instance.BackgroundMoveBackwards();
 		GUI_TitleScreenController.Instance.HideScreenForward(GUI_TitleScreenController.Instance.TitleScreenParent);
 		GUI_TitleScreenController.Instance.ShowScreenForward(GUI_TitleScreenController.Instance.NewGameInviteParent);

@@ -6,18 +6,14 @@ using System.Collections;
 /// </summary>
 public enum GameStateTypes { None, Start, Rematch }
 
-public class GameState : MonoBehaviour
-{
+public class GameState : MonoBehaviour {
 	// Tells the next title scene to go straight back to the waiting room.
 	public static bool IsTitleScreenRematch = false;
 
 	private static GameState instance;
-	public static GameState Instance
-	{
-		get
-		{
-			if (instance == null)
-			{
+	public static GameState Instance {
+		get {
+			if (instance == null) {
 				instance = GameObject.Find("/GlobalScripts").GetComponent<GameState>();
 			}
 			return instance;
@@ -27,18 +23,13 @@ public class GameState : MonoBehaviour
 	// Once over, the match of this scene stays over, even when a new match starts meanwhile.
 	private bool isOver;
 
-	public GameStateTypes Current
-	{
-		get
-		{
-			if (isOver)
-			{
+	public GameStateTypes Current {
+		get {
+			if (isOver) {
 				return GameStateTypes.Rematch;
 			}
-			if (CurrentNetworkGameState.HasState && CurrentNetworkGameState.State.IsStarted)
-			{
-				if (CurrentNetworkGameState.IsMatchOver())
-				{
+			if (CurrentNetworkGameState.HasState && CurrentNetworkGameState.State.IsStarted) {
+				if (CurrentNetworkGameState.IsMatchOver()) {
 					isOver = true;
 					Debug.Log("Match is over");
 					return GameStateTypes.Rematch;
@@ -49,10 +40,8 @@ public class GameState : MonoBehaviour
 		}
 	}
 
-	public IEnumerator WaitFor(GameStateTypes type)
-	{
-		while (Current != type)
-		{
+	public IEnumerator WaitFor(GameStateTypes type) {
+		while (Current != type) {
 			yield return null;
 		}
 	}

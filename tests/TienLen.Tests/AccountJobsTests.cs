@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
-using System.Text.Json;
 using UnityEngine;
 using Xunit;
 
@@ -11,21 +9,9 @@ using Xunit;
 /// login, registration, navigation, logout and the title's links.
 /// </summary>
 public class AccountJobsTests {
-	static readonly HttpClient Http = new HttpClient();
-
-	// Posts a form to the servers stand-in, as the game's service clients do (unsigned forms are served).
-	static JsonElement Post(int port, string service, params string[] fields) {
-		Dictionary<string, string> form = new Dictionary<string, string>();
-		for (int i = 0; i + 1 < fields.Length; i += 2) {
-			form[fields[i]] = fields[i + 1];
-		}
-		string text = Http.PostAsync("http://localhost:" + port + "/services/" + service, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
-		return JsonDocument.Parse(text).RootElement;
-	}
-
 	// Follows a link, as a mail reader would.
 	static string Get(string link) {
-		return Http.GetStringAsync(link).Result;
+		return GameProcess.Http.GetStringAsync(link).Result;
 	}
 
 	[Fact]
@@ -98,7 +84,7 @@ public class AccountJobsTests {
 		int port = GameProcess.FreePort(), broadcast = GameProcess.FreePort();
 		using (GameProcess server = GameProcess.Server(port, broadcast))
 		using (GameProcess player = GameProcess.Player(GameProcess.NewDevice(), port, broadcast)) {
-			Assert.True(Post(port, "createAccount", "email", "first@example.com", "deviceId", "elsewhere", "userName", "taken").GetProperty("success").GetBoolean());
+			Assert.True(GameProcess.Post(port, "createAccount", "email", "first@example.com", "deviceId", "elsewhere", "userName", "taken").GetProperty("success").GetBoolean());
 			player.WaitForScreen("[screen] LoginScreenParent");
 			player.Send("type new@example.com");
 			player.Send("click btnLoginConnect");
@@ -143,15 +129,15 @@ public class AccountJobsTests {
 			using (GameProcess player = GameProcess.Player(device, port, broadcast)) {
 				player.Register("leaver");
 				// A watcher who has the leaver as a friend sees whether the leaver's account is online.
-				string leaver = Post(port, "getAccountByEmail", "email", "leaver@example.com").GetProperty("account").GetProperty("id").ToString();
-				string watcher = Post(port, "createAccount", "email", "w@example.com", "deviceId", "w", "userName", "watcher").GetProperty("account").GetProperty("id").ToString();
-				Post(port, "addFriend", "accountId", watcher, "friendId", leaver);
-				Assert.Contains("leaver", Post(port, "getFriends", "accountId", watcher, "onlineOnly", "true").GetProperty("friends").ToString());
+				string leaver = GameProcess.Post(port, "getAccountByEmail", "email", "leaver@example.com").GetProperty("account").GetProperty("id").ToString();
+				string watcher = GameProcess.Post(port, "createAccount", "email", "w@example.com", "deviceId", "w", "userName", "watcher").GetProperty("account").GetProperty("id").ToString();
+				GameProcess.Post(port, "addFriend", "accountId", watcher, "friendId", leaver);
+				Assert.Contains("leaver", GameProcess.Post(port, "getFriends", "accountId", watcher, "onlineOnly", "true").GetProperty("friends").ToString());
 				player.Send("click btnLogout");
 				player.WaitFor("Broadcast disconnected");
 				player.WaitFor("Broadcast connected");
 				player.WaitForScreen("[screen] LoginScreenParent");
-				Assert.DoesNotContain("leaver", Post(port, "getFriends", "accountId", watcher, "onlineOnly", "true").GetProperty("friends").ToString());
+				Assert.DoesNotContain("leaver", GameProcess.Post(port, "getFriends", "accountId", watcher, "onlineOnly", "true").GetProperty("friends").ToString());
 			}
 			using (GameProcess again = GameProcess.Player(device, port, broadcast)) {
 				Assert.DoesNotContain("Username:", again.WaitForScreen("[screen] LoginScreenParent"));

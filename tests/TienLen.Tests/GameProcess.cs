@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
+using System.Net.Http;
 using System.Net.Sockets;
+using System.Text.Json;
 using System.Threading;
 using Xunit;
 
@@ -30,6 +32,21 @@ public sealed class GameProcess : IDisposable {
 		process.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (lines) { lines.Add(e.Data); Monitor.PulseAll(lines); } };
 		process.BeginOutputReadLine();
 		process.BeginErrorReadLine();
+	}
+
+	public static readonly HttpClient Http = new HttpClient();
+
+	/// <summary>
+	/// Posts a form to a service of the servers stand-in, as the game's clients do (unsigned forms
+	/// are served), and returns its answer.
+	/// </summary>
+	public static JsonElement Post(int port, string service, params string[] fields) {
+		Dictionary<string, string> form = new Dictionary<string, string>();
+		for (int i = 0; i + 1 < fields.Length; i += 2) {
+			form[fields[i]] = fields[i + 1];
+		}
+		string text = Http.PostAsync("http://localhost:" + port + "/services/" + service, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
+		return JsonDocument.Parse(text).RootElement;
 	}
 
 	public static int FreePort() {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
@@ -131,16 +130,6 @@ public class MatchJobsTests {
 		Play(bob, "2C", "2D", "2H", "2S");
 	}
 
-	static string Post(int port, string service, params string[] fields) {
-		Dictionary<string, string> form = new Dictionary<string, string>();
-		for (int i = 0; i + 1 < fields.Length; i += 2) {
-			form[fields[i]] = fields[i + 1];
-		}
-		using (HttpClient http = new HttpClient()) {
-			return http.PostAsync("http://localhost:" + port + "/services/" + service, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
-		}
-	}
-
 	[Fact]
 	public void Job14_TheTableDealsSeatsAndKeepsTheOrderGiven() {
 		using (Match m = new Match()) {
@@ -195,9 +184,9 @@ public class MatchJobsTests {
 		using (Match m = new Match()) {
 			m.NewBob().Register("bob");
 			m.Bob.Dispose();
-			string id = Regex.Match(Post(m.Port, "searchAccounts", "userName", "bob"), "\"(\\d+)\":\"bob\"").Groups[1].Value;
+			string id = GameProcess.Post(m.Port, "searchAccounts", "userName", "bob").GetProperty("accounts").EnumerateObject().First().Name;
 			// Another run stored these: four wins in a row, 50 games, nine achievements.
-			Post(m.Port, "setAccountGameData", "id", "com.example.tienlen/" + id,
+			GameProcess.Post(m.Port, "setAccountGameData", "id", "com.example.tienlen/" + id,
 				"data", "{\"sequenceId\":5,\"Wins\":4,\"ConsecutiveWins\":4,\"TotalGames\":50,\"AchievementCount\":9}");
 			m.NewBob();
 			m.ToTable();
@@ -211,8 +200,8 @@ public class MatchJobsTests {
 			// bob's coins are his wins.
 			Until(m.Ann, s => Seat(s, "bob", "5"));
 			m.Bob.WaitForScreen("\"Match is over!\"");
-			string saved = Post(m.Port, "getAccountGameData", "id", "com.example.tienlen/" + id);
-			foreach (string entry in new[] { "sequenceId\\\":6", "Wins\\\":5", "TotalGames\\\":52", "AchievementCount\\\":11", "TienLen_Hi5\\\":1" }) {
+			string saved = GameProcess.Post(m.Port, "getAccountGameData", "id", "com.example.tienlen/" + id).GetProperty("data").GetString();
+			foreach (string entry in new[] { "sequenceId\":6", "Wins\":5", "TotalGames\":52", "AchievementCount\":11", "TienLen_Hi5\":1" }) {
 				Assert.Contains(entry, saved);
 			}
 		}
