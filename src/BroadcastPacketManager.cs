@@ -16,8 +16,6 @@ using System.Threading;
 public class BroadcastPacketManager {
 	private const string AccountAddressPrefix = "com.welsarex.tienlen.account/";
 	private const string GameAddressPrefix = "com.welsarex.tienlen.game/";
-	// Packets of a type nobody pops are kept up to this count.
-	private const int MaxPacketsPerType = 1000;
 
 	private static BroadcastPacketManager instance;
 	public static BroadcastPacketManager Instance {
@@ -248,9 +246,6 @@ public class BroadcastPacketManager {
 					packets[type] = list;
 				}
 				list.Add(received);
-				if (list.Count > MaxPacketsPerType) {
-					list.RemoveAt(0);
-				}
 			}
 		} catch (Exception ex) {
 			lock (sync) {
