@@ -61,6 +61,8 @@ public class ConnectionLayoutJobsTests {
 		int width = Screen.width, height = Screen.height;
 		float timeScale = Time.timeScale;
 		Scenes.Register(false);
+		// No match held (the rules tests leave theirs): the table waits, and its arrow stays a prefab.
+		CurrentNetworkGameState.SetState(null, false);
 		Screen.width = 960;
 		Screen.height = 640;
 		Time.timeScale = 5;
