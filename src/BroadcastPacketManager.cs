@@ -131,9 +131,9 @@ public class BroadcastPacketManager {
 	}
 
 	/// <summary>
-	/// Drops the link, the game with its state and every packet not popped yet. The link comes back
-	/// by itself a second later, subscribed again to the check-connection address and to the account
-	/// then logged in.
+	/// Drops the link, the game (its state when the next scene starts) and every packet not popped
+	/// yet. The link comes back by itself a second later, subscribed again to the check-connection
+	/// address and to the account then logged in.
 	/// </summary>
 	public void Disconnect() {
 		Refresh();
@@ -142,7 +142,7 @@ public class BroadcastPacketManager {
 			packets.Clear();
 			Close();
 		}
-		CurrentNetworkGameState.SetState(null, false);
+		CurrentNetworkGameState.DropStateOnLoad = true;
 		Debug.Log("Broadcast disconnected");
 	}
 

@@ -52,7 +52,9 @@ public class CheckConnection : MonoBehaviour
                 HasConnection = lastPing + 15 > Time.time;
 
                 if (HasConnection && Application.loadedLevelName == "Reconnect")
+                {
                     SceneManager.LoadTitle(false);
+                }
             }
             catch (Exception e)
             {

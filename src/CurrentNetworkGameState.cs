@@ -15,6 +15,10 @@ public class CurrentNetworkGameState : MonoBehaviour {
 	// The joining player's gameJoin went out for the state it holds.
 	private static bool hasSentGameJoin;
 
+	// Set when the link drops: the state goes when the next scene starts, as the table's loops read it
+	// until their scene is gone.
+	public static bool DropStateOnLoad;
+
 	private float nextFetchTime;
 	private bool isFetching;
 	private float nextInvitationTime;
@@ -368,6 +372,13 @@ public class CurrentNetworkGameState : MonoBehaviour {
 	#endregion
 
 	#region Sync
+
+	private void Awake() {
+		if (DropStateOnLoad) {
+			DropStateOnLoad = false;
+			SetState(null, false);
+		}
+	}
 
 	private void Update() {
 		ReadPackets();

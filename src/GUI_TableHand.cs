@@ -52,6 +52,7 @@ public class GUI_TableHand : MonoBehaviour {
 			//Slam = nice slam, for more than 3 cards
 			if (CurrentNetworkGameState.State.TableHand.Cards.Count > 3) {
 				SoundController.Instance.PlayCardSlam();
+				GUI_TableCracks.Instance.AddTableDamage();
 			}
 			//Slam weak = clunk, for 1 to 3 cards
 			else if (4 > CurrentNetworkGameState.State.TableHand.Cards.Count && CurrentNetworkGameState.State.TableHand.Cards.Count > 0) {

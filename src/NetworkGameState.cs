@@ -6,8 +6,7 @@ using System.Collections.Generic;
 /// server. Cards travel as their ids: suit id / 100 in Card.SuitTypes order, number id % 100.
 /// LocalPasses stays on this device and does not travel.
 /// </summary>
-public class NetworkGameState
-{
+public class NetworkGameState {
 	public long GameId;
 	public long SequenceId;
 	public List<long> PlayerIds = new List<long>();

@@ -1,4 +1,3 @@
-using UnityEngine;
 using System.Collections;
 using System.IO;
 using System.Text;
@@ -28,9 +27,7 @@ public class Pson {
 	}
 
 	private void Write(Utf8JsonWriter writer, object value) {
-		if (value is PsonObject) {
-			((PsonObject)value).Element.WriteTo(writer);
-		} else if (value is IDictionary) {
+		if (value is IDictionary) {
 			writer.WriteStartObject();
 			foreach (DictionaryEntry entry in (IDictionary)value) {
 				writer.WritePropertyName(entry.Key.ToString());

@@ -1,4 +1,3 @@
-using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,7 +8,7 @@ using System.Text.Json;
 /// One decoded JSON value. Enumerating an object gives its keys; a missing key throws.
 /// </summary>
 public class PsonObject : IEnumerable<string> {
-	internal readonly JsonElement Element;
+	private readonly JsonElement Element;
 
 	internal PsonObject(JsonElement element) {
 		Element = element;
@@ -46,12 +45,7 @@ public class PsonObject : IEnumerable<string> {
 	}
 
 	public bool BoolValue {
-		get {
-			if (Element.ValueKind == JsonValueKind.String) {
-				return bool.Parse(Element.GetString().Trim());
-			}
-			return Element.GetBoolean();
-		}
+		get { return Element.GetBoolean(); }
 	}
 
 	/// <summary>
@@ -78,57 +72,20 @@ public class PsonObject : IEnumerable<string> {
 			if (Element.ValueKind == JsonValueKind.String) {
 				return long.Parse(Element.GetString().Trim(), CultureInfo.InvariantCulture);
 			}
-			long value;
-			if (Element.TryGetInt64(out value)) {
-				return value;
-			}
-			return (long)Element.GetDouble();
+			return Element.GetInt64();
 		}
 	}
 
+	/// <summary>
+	/// An object of numbers, its keys and values converted to K and V.
+	/// </summary>
 	public Dictionary<K, V> GetDictionary<K, V>() {
 		Dictionary<K, V> dictionary = new Dictionary<K, V>();
 		foreach (JsonProperty property in Element.EnumerateObject()) {
 			K key = (K)Convert.ChangeType(property.Name, typeof(K), CultureInfo.InvariantCulture);
-			dictionary[key] = (V)new PsonObject(property.Value).ToType(typeof(V));
+			dictionary[key] = (V)Convert.ChangeType(new PsonObject(property.Value).LongValue, typeof(V), CultureInfo.InvariantCulture);
 		}
 		return dictionary;
-	}
-
-	private object ToType(Type type) {
-		if (type == typeof(PsonObject)) {
-			return this;
-		}
-		if (type == typeof(string)) {
-			return StringValue;
-		}
-		if (type == typeof(bool)) {
-			return BoolValue;
-		}
-		object value;
-		switch (Element.ValueKind) {
-		case JsonValueKind.Number:
-			long integer;
-			value = Element.TryGetInt64(out integer) ? (object)integer : Element.GetDouble();
-			break;
-		case JsonValueKind.String:
-			value = Element.GetString();
-			break;
-		case JsonValueKind.True:
-		case JsonValueKind.False:
-			value = Element.GetBoolean();
-			break;
-		case JsonValueKind.Null:
-			value = null;
-			break;
-		default:
-			value = this;
-			break;
-		}
-		if (type == typeof(object) || value == null) {
-			return value;
-		}
-		return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
 	}
 
 	public IEnumerator<string> GetEnumerator() {

@@ -103,7 +103,7 @@ static class Program {
 					int last = arg.LastIndexOf(' ');
 					Touch("drag", arg.Substring(0, Math.Max(last, 0)), float.Parse(arg.Substring(last + 1), CultureInfo.InvariantCulture));
 					break;
-				case "type": Engine.Type(line.Substring(line.IndexOf("type") + 4).TrimStart(' ')); break;
+				case "type": Engine.Type(line.Substring(line.IndexOf("type") + 4).TrimStart(' ').Replace("\\b", "\b")); break;
 				case "wait":
 					float end = Time.time + float.Parse(arg, CultureInfo.InvariantCulture);
 					while (Time.time < end) {
@@ -111,6 +111,8 @@ static class Program {
 					}
 					break;
 				case "show": Show(); break;
+				// Turns the device, as a hand would: its sensor reads so from then on.
+				case "tilt": Input.deviceOrientation = Enum.Parse<DeviceOrientation>(arg); break;
 				default: Engine.Log("unknown command: " + command); break;
 			}
 		} catch (Exception e) {
@@ -245,6 +247,7 @@ static class Program {
 			if (Camera.main != null) {
 				Engine.Log("[camera] fov " + Camera.main.fieldOfView.ToString("0.##", CultureInfo.InvariantCulture));
 			}
+			Engine.Log("[orientation] " + Screen.orientation);
 			foreach (GameObject screen in screens.Where(Visible)) {
 				Engine.Log("[screen] " + screen.name);
 				Texts(screen, null);
@@ -263,13 +266,26 @@ static class Program {
 				GameObject arrow = All().FirstOrDefault(g => g.name == "PlayerArrow(Clone)");
 				if (arrow != null && arrow.transform.parent != null && arrow.transform.parent.GetComponent<TextMesh>() != null) {
 					Engine.Log("[arrow] " + arrow.transform.parent.GetComponent<TextMesh>().text);
+					// The cell of its sprite sheet the arrow's mesh shows, counted along the rows.
+					SpriteAnimator sprite = arrow.GetComponent<SpriteAnimator>();
+					Vector2[] uv = arrow.GetComponent<MeshFilter>().mesh.uv;
+					int columns = sprite.TextureSize / sprite.SpriteSize;
+					Engine.Log("[arrow cell]" + (uv.Length == 4 ? " " + (int)Math.Round(uv.Min(p => p.y) * columns * columns + uv.Min(p => p.x) * columns) : ""));
 				}
+				List<GameObject> coins = Engine.Roots.Where(g => g.name.StartsWith("Coin") && g.name.EndsWith("(Clone)")).ToList();
+				Engine.Log("[coins] " + coins.Count + string.Concat(coins.Select(g => " alpha " + Alpha(g.renderer))));
+				Renderer cracks = GUI_TableCracks.Instance.CrackPlane.renderer;
+				Engine.Log("[cracks] alpha " + Alpha(cracks) + " " + cracks.material.mainTexture?.name);
 				Transform[] backs = GUI_PlayerHands.instance.PlayerCardParents;
 				Engine.Log("[backs]" + string.Concat(backs.Select(t => " " + (t == null ? 0 : t.Cast<Transform>().Count()))));
 			}
 		} finally {
 			Engine.Log("[end]");
 		}
+	}
+
+	static string Alpha(Renderer r) {
+		return r.material.color.a.ToString("0.##", CultureInfo.InvariantCulture);
 	}
 
 	static void Texts(GameObject go, List<GameObject> skip) {

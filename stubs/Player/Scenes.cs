@@ -135,6 +135,8 @@ public static class Scenes {
 		}
 		if (scene == "Main") {
 			b.Obj("MyHandParent").transform.localPosition = new Vector3(-4.8f, -2.5f, 0);
+			// The crack plane's material starts with the first cracks.
+			b.Obj("CrackPlane").renderer.material.mainTexture = global.GetComponent<GUI_TableCracks>().Cracks01;
 		}
 		// Every screen but the title screen starts hidden: behind the camera and transparent.
 		foreach (GameObject screen in ScreenObjects()) {

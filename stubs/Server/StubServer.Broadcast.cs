@@ -118,12 +118,6 @@ public sealed partial class StubServer {
 		Game game;
 		if (!address.StartsWith(GameAddress) || !long.TryParse(address.Substring(GameAddress.Length), out id) || !games.TryGetValue(id, out game)) return;
 		JsonObject state = content as JsonObject;
-		if (state == null && content != null && content.GetValueKind() == JsonValueKind.String) {
-			try {
-				state = JsonNode.Parse(content.GetValue<string>()) as JsonObject;
-			} catch (JsonException) {
-			}
-		}
 		if (state == null || !long.TryParse(Text(state["sequenceId"]), out sequenceId) || sequenceId <= game.SequenceId) return;
 		game.State = state.ToJsonString(Json);
 		game.SequenceId = sequenceId;

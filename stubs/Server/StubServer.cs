@@ -54,17 +54,16 @@ public sealed partial class StubServer : IDisposable {
 	readonly Dictionary<string, Func<List<KeyValuePair<string, string>>, JsonObject, string>> services;
 	readonly TextWriter log;
 	readonly int requiredVersion;
-	readonly string secret;
+	const string secret = "tienlen-secret";
 	long nextGameId = 1;
 
 	public int Port { get; private set; }
 	public int BroadcastPort { get; private set; }
 	public string BaseUri { get { return "http://localhost:" + Port + "/"; } }
 
-	StubServer(int requiredVersion, TextWriter log, string secret) {
+	StubServer(int requiredVersion, TextWriter log) {
 		this.requiredVersion = requiredVersion;
 		this.log = log ?? TextWriter.Null;
-		this.secret = secret;
 		services = new Dictionary<string, Func<List<KeyValuePair<string, string>>, JsonObject, string>> {
 			["createAccount"] = CreateAccount,
 			["getAccountByEmail"] = GetAccountByEmail,
@@ -82,8 +81,8 @@ public sealed partial class StubServer : IDisposable {
 
 	/// Starts both servers on localhost (port 0: any free port, see Port and BroadcastPort) and
 	/// prints the ready line to log.
-	public static StubServer Start(int port, int broadcastPort, int requiredVersion, TextWriter log, string secret = "tienlen-secret") {
-		StubServer server = new StubServer(requiredVersion, log, secret);
+	public static StubServer Start(int port, int broadcastPort, int requiredVersion, TextWriter log) {
+		StubServer server = new StubServer(requiredVersion, log);
 		try {
 			server.Port = server.Listen(port, server.ServeHttp);
 			server.BroadcastPort = server.Listen(broadcastPort, server.ServeBroadcast);

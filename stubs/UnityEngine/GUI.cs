@@ -3,13 +3,13 @@ namespace UnityEngine {
 	public static class GUI {
 		public static GUISkin skin;
 
-		// Returns the text plus what was typed since the last frame, cut to maxLength; only the
-		// first field drawn in a frame takes the keys.
+		// Returns the text plus what was typed since the last frame, a backspace ('\b') erasing the
+		// last character, cut to maxLength; only the first field drawn in a frame takes the keys.
 		public static string TextField(Rect position, string text, int maxLength) {
 			text = text ?? string.Empty;
 			if (!Engine.textFieldDrawn) {
 				Engine.textFieldDrawn = true;
-				text += string.Concat(Engine.typed);
+				foreach (char key in string.Concat(Engine.typed)) text = key == '\b' ? text.Substring(0, System.Math.Max(0, text.Length - 1)) : text + key;
 				Engine.typed.Clear();
 			}
 			return text.Length > maxLength ? text.Substring(0, maxLength) : text;

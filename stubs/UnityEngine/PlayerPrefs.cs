@@ -27,14 +27,9 @@ namespace UnityEngine {
 			System.IO.File.WriteAllText(File, JsonSerializer.Serialize(Values));
 		}
 
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static string GetString(string key) { return GetString(key, string.Empty); }
 		public static string GetString(string key, string defaultValue) { string v; return Values.TryGetValue(key, out v) ? v : defaultValue; }
-		public static int GetInt(string key) { return GetInt(key, 0); }
-		public static int GetInt(string key, int defaultValue) { int i; return int.TryParse(GetString(key, null), out i) ? i : defaultValue; }
 		public static void SetString(string key, string value) { Values[key] = value ?? string.Empty; Save(); }
-		public static void SetInt(string key, int value) { SetString(key, value.ToString()); }
 		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 	}
 }

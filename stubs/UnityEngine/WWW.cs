@@ -8,7 +8,6 @@ namespace UnityEngine {
 	public class WWWForm {
 		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? string.Empty)); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 	}
 
 	// GET, or POST of the form's fields url-encoded in the order added; error is null on a 2xx answer.

@@ -173,6 +173,10 @@ public class AccountJobsTests {
 			string screen = device.Show();
 			Assert.Contains("[screen] TitleScreenParent", screen);
 			Assert.DoesNotContain("Game Center", screen);
+			// The touches landed.
+			foreach (string answer in new[] { "is not on screen", "not found", "has no collider" }) {
+				Assert.False(device.Printed(answer), answer);
+			}
 		}
 	}
 

@@ -9,29 +9,60 @@ using Xunit;
 /// </summary>
 public class ConnectionLayoutJobsTests {
 	[Fact]
-	public void Job18_ServerStopsThenComesBack_ReconnectSceneThenTitle() {
-		int port = GameProcess.FreePort(), broadcastPort = GameProcess.FreePort();
-		string name = "conn" + Guid.NewGuid().ToString("N").Substring(0, 6);
-		GameProcess server = GameProcess.Server(port, broadcastPort);
-		using GameProcess player = GameProcess.Player(GameProcess.NewDevice(), port, broadcastPort, "--editor --time-scale 6");
-		try {
-			player.Register(name);
+	public void Job18_ServerStopsAtTheTableThenComesBack_ReconnectSceneThenTitle() {
+		using (MatchJobsTests.Match m = new MatchJobsTests.Match()) {
+			// Each of bob's frames is longer than the table's 0.1 s loops, so they all run in the frame
+			// that drops the link.
+			m.NewBob("--time-scale 6").Register("bob");
+			m.ToTable();
 			// Longer than the 25 s the link may go unanswered: the heartbeat keeps it.
-			player.Send("wait 45");
-			string screen = player.Show();
-			Assert.Contains("[screen] TitleScreenParent", screen);
-			Assert.DoesNotContain("Loading Reconnect", screen);
+			m.Ann.Send("wait 45");
+			Assert.Contains("[scene] Main", m.Ann.Show());
+			Assert.False(m.Ann.Printed("Loading Reconnect"));
 
-			server.Dispose();
-			player.WaitFor("Broadcast link down");
-			player.WaitFor("Loading Reconnect");
-			Assert.Contains("[scene] Reconnect", player.Show());
+			m.Server.Dispose();
+			foreach (GameProcess player in new[] { m.Ann, m.Bob }) {
+				player.WaitFor("Broadcast link down");
+				player.WaitFor("Loading Reconnect");
+				Assert.Contains("[scene] Reconnect", player.Show());
+			}
 
-			server = GameProcess.Server(port, broadcastPort);
-			player.WaitFor("Loading Title");
-			player.WaitForScreen("Username: " + name);
-		} finally {
-			server.Dispose();
+			using (GameProcess again = GameProcess.Server(m.Port, m.Broadcast)) {
+				m.Ann.WaitFor("Loading Title");
+				m.Ann.WaitForScreen("Username: ann");
+				m.Bob.WaitForScreen("Username: bob");
+				m.Bob.Send("wait 1");
+				Assert.Contains("[scene] Title", m.Bob.Show());
+			}
+			// The table's loops ran on until the scene changed, with the match still held.
+			Assert.False(m.Ann.Printed("Exception"));
+			Assert.False(m.Bob.Printed("Exception"));
+		}
+	}
+
+	// bob, on a 800x600 device at half speed, holds the four 2s.
+	[Fact]
+	public void Job19_TheTableShowsTheArrowCracksCoinsAndTurns() {
+		using (MatchJobsTests.Match m = new MatchJobsTests.Match()) {
+			m.NewBob("--screen 800x600 --time-scale 0.5").Register("bob");
+			m.ToTable();
+			// The arrow waits 1.5 s, then runs once through the cells of its sheet.
+			MatchJobsTests.Until(m.Bob, s => s.Contains("[arrow cell]\n"));
+			MatchJobsTests.Until(m.Bob, s => s.Contains("[arrow cell] 13\n"));
+
+			// Only a screen of 1024x768 or more turns to the right.
+			m.Ann.Send("tilt LandscapeRight");
+			m.Bob.Send("tilt LandscapeRight");
+			m.Ann.WaitForScreen("[orientation] LandscapeRight");
+			m.Bob.Send("wait 0.5");
+			Assert.Contains("[orientation] LandscapeLeft", m.Bob.Show());
+
+			// bob's four 2s slam the table, which cracks, and his coin shows by his seat for 3 s.
+			Assert.Contains("[cracks] alpha 0 Cracks01", m.Bob.Show());
+			MatchJobsTests.PlayToBobsWin(m.Ann, m.Bob, false);
+			m.Bob.WaitForScreen("[cracks] alpha 0.9 Cracks01");
+			m.Bob.WaitForScreen("[coins] 1 alpha 1\n");
+			m.Bob.WaitForScreen("[coins] 0\n");
 		}
 	}
 
@@ -72,20 +103,6 @@ public class ConnectionLayoutJobsTests {
 
 			Load("Main");
 			Assert.Equal(53.9097f, Camera.main.fieldOfView);
-			GameObject global = GameObject.Find("/GlobalScripts");
-
-			// Orientation: a small screen does not turn to the right; a large one does, and back.
-			Screen.orientation = ScreenOrientation.LandscapeLeft;
-			Input.deviceOrientation = DeviceOrientation.LandscapeRight;
-			Run(0.3f);
-			Assert.Equal(ScreenOrientation.LandscapeLeft, Screen.orientation);
-			Screen.width = 1024;
-			Screen.height = 768;
-			Run(0.3f);
-			Assert.Equal(ScreenOrientation.LandscapeRight, Screen.orientation);
-			Input.deviceOrientation = DeviceOrientation.LandscapeLeft;
-			Run(0.3f);
-			Assert.Equal(ScreenOrientation.LandscapeLeft, Screen.orientation);
 
 			// Cracks: hidden, shown by the first hit, then worse on hits 2, 3 and 5.
 			Renderer plane = GUI_TableCracks.Instance.CrackPlane.renderer;
@@ -97,33 +114,7 @@ public class ConnectionLayoutJobsTests {
 				Assert.Equal(0.9f, plane.material.color.a);
 				textures.Add(plane.material.mainTexture == null ? "" : plane.material.mainTexture.name);
 			}
-			Assert.Equal(new[] { "", "Cracks02", "Cracks03", "Cracks03", "Cracks04" }, textures);
-
-			// The arrow's mesh steps through the 14 cells of its sheet, 8 to a row.
-			GameObject arrow = (GameObject)UnityEngine.Object.Instantiate(global.GetComponent<GUI_TableController>().PlayerArrow, Vector3.zero, Quaternion.identity);
-			Mesh mesh = arrow.GetComponent<MeshFilter>().mesh;
-			List<Vector2> cells = new List<Vector2>(), sheet = new List<Vector2>();
-			for (int i = 0; i < 14; i++) {
-				sheet.Add(new Vector2(i % 8 * 0.125f, i / 8 * 0.125f));
-			}
-			float end = Time.time + 10;
-			while (cells.Count < 14 && Time.time < end) {
-				Run(0);
-				if (mesh.uv.Length == 4 && (cells.Count == 0 || !cells[cells.Count - 1].Equals(mesh.uv[0]))) {
-					cells.Add(mesh.uv[0]);
-				}
-			}
-			Assert.Equal(sheet, cells);
-
-			// Coins stay three seconds, fade and go.
-			GUI_TableWin.Instance.ShowCoinOne(0);
-			Run(1);
-			GameObject coin = Engine.Roots.Find(g => g.name == "CoinOne(Clone)");
-			Renderer coinRenderer = coin.renderer;
-			Assert.Equal(1f, coinRenderer.material.color.a);
-			Run(3.5f);
-			Assert.True(coin == null);
-			Assert.Equal(0f, coinRenderer.material.color.a);
+			Assert.Equal(new[] { "Cracks01", "Cracks02", "Cracks03", "Cracks03", "Cracks04" }, textures);
 
 			Load("Title");
 			// The invite popup waits raised, slides down to show and up to hide.
@@ -155,7 +146,6 @@ public class ConnectionLayoutJobsTests {
 			Screen.width = width;
 			Screen.height = height;
 			Time.timeScale = timeScale;
-			Input.deviceOrientation = DeviceOrientation.Unknown;
 		}
 	}
 

@@ -130,6 +130,15 @@ public sealed class GameProcess : IDisposable {
 		}
 	}
 
+	/// <summary>
+	/// Whether any line so far contains the text.
+	/// </summary>
+	public bool Printed(string text) {
+		lock (lines) {
+			return lines.Exists(line => line.Contains(text));
+		}
+	}
+
 	public string Show() {
 		int start;
 		lock (lines) {

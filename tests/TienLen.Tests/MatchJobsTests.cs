@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -11,7 +10,7 @@ using Xunit;
 /// who holds the four 2s (an instant win).
 /// </summary>
 public class MatchJobsTests {
-	sealed class Match : IDisposable {
+	internal sealed class Match : IDisposable {
 		public readonly int Port = GameProcess.FreePort(), Broadcast = GameProcess.FreePort();
 		public readonly GameProcess Server;
 		readonly string bobDevice = GameProcess.NewDevice();
@@ -22,8 +21,8 @@ public class MatchJobsTests {
 		}
 
 		// A run of bob's device.
-		public GameProcess NewBob() {
-			Bob = GameProcess.Player(bobDevice, Port, Broadcast);
+		public GameProcess NewBob(string options = "") {
+			Bob = GameProcess.Player(bobDevice, Port, Broadcast, options);
 			return Bob;
 		}
 
@@ -66,7 +65,7 @@ public class MatchJobsTests {
 		}
 	}
 
-	static string Until(GameProcess player, Func<string, bool> ok) {
+	internal static string Until(GameProcess player, Func<string, bool> ok) {
 		DateTime end = DateTime.UtcNow.AddSeconds(60);
 		while (true) {
 			string screen = player.Show();
@@ -104,7 +103,7 @@ public class MatchJobsTests {
 	// ann leads the 3 of Spades, bob beats it with the 4 of Clubs, ann passes, and bob leads the new
 	// round with his four 2s: he is out first and ann is added last. With refusals ann first tries
 	// what the rules refuse.
-	static void PlayToBobsWin(GameProcess ann, GameProcess bob, bool refusals) {
+	internal static void PlayToBobsWin(GameProcess ann, GameProcess bob, bool refusals) {
 		if (refusals) {
 			Pass(ann);
 			ann.WaitForScreen("\"You must play a hand.\"");
@@ -252,55 +251,6 @@ public class MatchJobsTests {
 			// One player left: the match is over.
 			screen = Until(m.Ann, s => s.Contains("\"Match is over!\""));
 			Assert.Equal(3, Regex.Matches(screen, "\"Empty Seat\"").Count);
-		}
-	}
-
-	[Fact]
-	public void ALeaverIsPassedOverAndALeaderWhoLeftHandsOnTheLead() {
-		NetworkGameState state = new NetworkGameState();
-		for (int id = 1; id <= 4; id++) {
-			state.PlayerIds.Add(id);
-			state.PlayerSeatOrdering.Add(id);
-			state.PlayerHands[id] = new TienLenHand(new List<Card> { Spade(id + 3), Spade(id + 8), new TienLenCard(id + 3, Card.SuitTypes.Hearts, 103 + id) });
-		}
-		state.IsStarted = true;
-		state.CurrentPlayerId = 1;
-		state.PrevPlayerId = 1;
-		state.PrevHandRoundId = -1;
-		CurrentNetworkGameState.State = state;
-
-		Assert.Null(CurrentNetworkGameState.PlayHand(1, new List<Card> { Spade(4) }));
-		// 2 leaves on its turn, as Quit does: the turn moves on.
-		Leave(2);
-		Assert.Equal(3, state.CurrentPlayerId);
-		Assert.Null(CurrentNetworkGameState.PlayHand(3, new List<Card> { Spade(6) }));
-		Assert.Null(CurrentNetworkGameState.PlayHand(4, new List<Card> { Spade(7) }));
-		Assert.Null(CurrentNetworkGameState.PlayHand(1, new List<Card> { Spade(9) }));
-		Assert.Equal(3, state.CurrentPlayerId);
-		foreach (long id in new long[] { 3, 4 }) {
-			state.PassedPlayerIds.Add(id);
-			CurrentNetworkGameState.SetNextPlayer();
-		}
-		Assert.Equal(1, state.CurrentPlayerId);
-		Assert.Empty(state.TableHand.Cards);
-
-		// 1 leaves before leading: 3, the next in play, leads and may not pass.
-		Leave(1);
-		Assert.Equal(3, state.CurrentPlayerId);
-		Assert.Equal(3, state.PrevPlayerId);
-		Assert.False(CurrentNetworkGameState.IsMatchOver());
-		Leave(3);
-		Assert.True(CurrentNetworkGameState.IsMatchOver());
-	}
-
-	static Card Spade(int number) {
-		return new TienLenCard(number, Card.SuitTypes.Spades, 400 + number);
-	}
-
-	static void Leave(long id) {
-		CurrentNetworkGameState.State.DisconnectedPlayerIds.Add(id);
-		if (CurrentNetworkGameState.GetCurrentPlayerId() == id) {
-			CurrentNetworkGameState.SetNextPlayer();
 		}
 	}
 }

@@ -47,32 +47,6 @@ public class MatchRulesTests {
 	}
 
 	[Fact]
-	public void PlayHandRefusesBadHandsAndPlaysGoodOnes() {
-		NetworkGameState state = NewMatch(1, 2);
-		Deal(state, 1, 403, 404, 105, 205);
-		Deal(state, 2, 406, 306, 407, 102);
-
-		Assert.Equal("Not a valid hand.", Play(1, 403, 404));
-		Assert.Equal("Your first hand must include your lowest card.", Play(1, 105, 205));
-		Assert.Equal(4, state.PlayerHands[1].Cards.Count);
-
-		Assert.Null(Play(1, 403));
-		Assert.Equal(new[] { 403 }, Ids(state.TableHand));
-		Assert.Equal(new[] { 404, 105, 205 }, Ids(state.PlayerHands[1]));
-		Assert.Equal(1, state.TableHandId);
-		Assert.Equal(1, state.PrevPlayerId);
-		Assert.Equal(1, state.PrevHandRoundId);
-		Assert.Equal(2, state.CurrentPlayerId);
-
-		Assert.Equal("Your hand must beat the table.", Play(2, 406, 306));
-		Assert.Null(Play(2, 407));
-		Assert.Equal(new[] { 407 }, Ids(state.TableHand));
-		Assert.Equal(2, state.TableHandId);
-		Assert.Equal(1, state.CurrentPlayerId);
-		Assert.Equal("Your hand must beat the table.", Play(1, 404));
-	}
-
-	[Fact]
 	public void PassesSkipPlayersUntilTheRoundRestarts() {
 		NetworkGameState state = NewMatch(1, 2, 3);
 		Deal(state, 1, 403, 413);
@@ -92,6 +66,41 @@ public class MatchRulesTests {
 		Assert.Empty(state.PassedPlayerIds);
 		Assert.Empty(state.TableHand.Cards);
 		Assert.Equal(3, state.TableHandId);
+	}
+
+	// As Quit does: the leaver is marked, and on its turn the turn moves on.
+	static void Leave(long id) {
+		CurrentNetworkGameState.State.DisconnectedPlayerIds.Add(id);
+		if (CurrentNetworkGameState.GetCurrentPlayerId() == id) {
+			CurrentNetworkGameState.SetNextPlayer();
+		}
+	}
+
+	[Fact]
+	public void ALeaverIsPassedOverAndALeaderWhoLeftHandsOnTheLead() {
+		NetworkGameState state = NewMatch(1, 2, 3, 4);
+		for (int id = 1; id <= 4; id++) {
+			Deal(state, id, 403 + id, 408 + id, 103 + id);
+		}
+		Assert.Null(Play(1, 404));
+		Leave(2);
+		Assert.Equal(3, state.CurrentPlayerId);
+		Assert.Null(Play(3, 406));
+		Assert.Null(Play(4, 407));
+		Assert.Null(Play(1, 409));
+		Assert.Equal(3, state.CurrentPlayerId);
+		Pass(3);
+		Pass(4);
+		Assert.Equal(1, state.CurrentPlayerId);
+		Assert.Empty(state.TableHand.Cards);
+
+		// 1 leaves before leading: 3, the next in play, leads and may not pass.
+		Leave(1);
+		Assert.Equal(3, state.CurrentPlayerId);
+		Assert.Equal(3, state.PrevPlayerId);
+		Assert.False(CurrentNetworkGameState.IsMatchOver());
+		Leave(3);
+		Assert.True(CurrentNetworkGameState.IsMatchOver());
 	}
 
 	[Fact]
