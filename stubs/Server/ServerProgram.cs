@@ -23,17 +23,14 @@ public static class ServerProgram {
 			Console.Error.WriteLine(Usage);
 			return 2;
 		}
-		StubServer server;
 		try {
-			server = StubServer.Start(port, broadcastPort, requiredVersion, Console.Out);
+			StubServer.Start(port, broadcastPort, requiredVersion, Console.Out);
 		} catch (SocketException ex) {
 			Console.Error.WriteLine("Cannot listen: " + ex.Message);
 			return 1;
 		}
-		using (server) {
-			// Runs until stopped; reads nothing from stdin, so it can run as a background job.
-			Thread.Sleep(Timeout.Infinite);
-		}
+		// Runs until stopped; reads nothing from stdin, so it can run as a background job.
+		Thread.Sleep(Timeout.Infinite);
 		return 0;
 	}
 }
