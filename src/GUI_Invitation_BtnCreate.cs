@@ -39,7 +39,7 @@ public class GUI_Invitation_BtnCreate : PSBase_Button
 		// waiting.
 		yield return StartCoroutine(create.Process(0, string.Empty));
 		
-		// On failure only the lock is released, and the wait screen stays up.
+		// On failure the wait screen goes and the new game screen comes back.
 		if (create.Success)
 		{
 			// Start session
@@ -49,6 +49,13 @@ public class GUI_Invitation_BtnCreate : PSBase_Button
 			// Hide wait screen, show add friend screen
 			GUI_TitleScreenController.Instance.HideScreenBackward(GUI_TitleScreenController.Instance.WaitIndicatorParent);
 			GUI_TitleScreenController.Instance.ShowScreenForward(GUI_TitleScreenController.Instance.SearchUserParent);
+			GUI_TitleScreenController.Instance.WaitIndicatorStop();
+			yield return new WaitForSeconds(0.3f);
+		}
+		else
+		{
+			GUI_TitleScreenController.Instance.HideScreenBackward(GUI_TitleScreenController.Instance.WaitIndicatorParent);
+			GUI_TitleScreenController.Instance.ShowScreenBackward(GUI_TitleScreenController.Instance.NewGameInviteParent);
 			GUI_TitleScreenController.Instance.WaitIndicatorStop();
 			yield return new WaitForSeconds(0.3f);
 		}

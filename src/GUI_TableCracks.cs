@@ -29,7 +29,7 @@ public class GUI_TableCracks : MonoBehaviour {
 	
 	public void AddTableDamage(){
 		// The first hit fades the plane in with its current texture, hits 2 and 3 swap textures,
-		// and from the fifth hit on Cracks04 is applied each time.
+		// and from the fourth hit on Cracks04 is applied each time.
 		DamageCount++;
 
 		if (DamageCount == 1) {
@@ -44,7 +44,7 @@ public class GUI_TableCracks : MonoBehaviour {
 			StartCoroutine(ShowCrack03());
 		}
 
-		else if (DamageCount > 4) {
+		else if (DamageCount >= 4) {
 			StartCoroutine(ShowCrack04());
 		}
 	}

@@ -20,10 +20,12 @@ public class GUI_TitleInvitePopController : MonoBehaviour {
 		// The popup starts raised at y=7 and stays hidden until ShowInvite lowers it.
 		InvitePopChild.transform.localPosition = new Vector3(0f,7f,0f);
 
+		// Assigning transform.parent keeps the world pose, so the popup is put under TitleParent
+		// first and its local position and scale are then measured from TitleParent.
+		InvitePopParent.transform.parent = TitleParent;
+
 		if(isHD())
 		{
-			// The local position and scale are set before reparenting. Assigning transform.parent
-			// keeps the world pose, so these values carry over under TitleParent.
 			InvitePopParent.transform.localPosition = new Vector3(-6.173729f,6.684497f,2.137278f);
 			InvitePopParent.transform.localScale = new Vector3(0.4915857f,0.4915857f,0.4915857f);
 		}
@@ -32,8 +34,6 @@ public class GUI_TitleInvitePopController : MonoBehaviour {
 			InvitePopParent.transform.localPosition = new Vector3(-3.731026f,3.916535f,3.305828f);
 			InvitePopParent.transform.localScale = new Vector3(0.4159259f,0.4159259f,0.4159259f);
 		}
-
-		InvitePopParent.transform.parent = TitleParent;
 	}
 
 	public void ShowInvite()

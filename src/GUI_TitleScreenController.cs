@@ -42,6 +42,8 @@ public class GUI_TitleScreenController : MonoBehaviour {
 	public GameObject WaitIndicatorDiamonds;
 	public GameObject WaitIndicatorClubs;
 	private bool WaitIndicatorActive;
+	// A cycle is under way, and its end calls WaitIndicatorAnimate again.
+	private bool WaitIndicatorCycling;
 	private GUI_InputFieldController GUIInputFieldController;
 
 	private void Awake()
@@ -125,7 +127,8 @@ public class GUI_TitleScreenController : MonoBehaviour {
 		// The flag is set before animating because WaitIndicatorAnimate refuses to run while it is
 		// false.
 		WaitIndicatorActive = true;
-		WaitIndicatorAnimate();
+		if(!WaitIndicatorCycling)
+			WaitIndicatorAnimate();
 
 		if(Background)
 			iTween.FadeTo(Background,iTween.Hash("alpha",0.1f,"time",0.1f));
@@ -141,11 +144,12 @@ public class GUI_TitleScreenController : MonoBehaviour {
 
 	private void WaitIndicatorAnimate()
 	{
+		WaitIndicatorCycling = WaitIndicatorActive;
 		if(WaitIndicatorActive)
 		{
 			// One cycle lasts 5s: hearts 0-2s, spades 1-3s, diamonds 2-3.5s, clubs 3-5s. The clubs
 			// tween then calls this method again. Stopping only ends the loop after the current
-			// cycle finishes.
+			// cycle finishes, and a start before then keeps that cycle going.
 			iTween.RotateAdd(WaitIndicatorHearts,iTween.Hash("y",360,"time",2f));
 			iTween.RotateAdd(WaitIndicatorSpades,iTween.Hash("y",360,"time",2f,"delay",1f));
 			iTween.RotateAdd(WaitIndicatorDiamonds,iTween.Hash("y",360,"time",1.5f,"delay",2f));

@@ -46,8 +46,8 @@ public class SpriteAnimator : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// frameCount starts at 1 and the loop stops when it equals Frames, so each cycle shows Frames
-	/// - 1 cells: 14 with the default of 15.
+	/// frameCount starts at 1 and the loop stops once it passes Frames, so each cycle shows Frames
+	/// cells: 15 with the default of 15.
 	/// </summary>
 	IEnumerator PlayAnimation()
 	{
@@ -106,7 +106,7 @@ public class SpriteAnimator : MonoBehaviour
 				frameCount++;
 
 				yield return new WaitForSeconds(AnimationSpeed);
-			}while(frameCount != Frames);
+			}while(frameCount <= Frames);
 		}while(Repeat);
 	}
 }

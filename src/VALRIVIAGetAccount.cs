@@ -87,9 +87,10 @@ public class VALRIVIAGetAccount
                     };
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 this.success = false;
+                this.message = ex.ToString();
                 Debug.Log(this.Message);
             }
         }

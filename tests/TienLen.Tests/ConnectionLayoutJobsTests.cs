@@ -46,9 +46,9 @@ public class ConnectionLayoutJobsTests {
 		using (MatchJobsTests.Match m = new MatchJobsTests.Match()) {
 			m.NewBob("--screen 800x600 --time-scale 0.5").Register("bob");
 			m.ToTable();
-			// The arrow waits 1.5 s, then runs once through the cells of its sheet.
+			// The arrow waits 1.5 s, then runs once through the 15 cells of its sheet.
 			MatchJobsTests.Until(m.Bob, s => s.Contains("[arrow cell]\n"));
-			MatchJobsTests.Until(m.Bob, s => s.Contains("[arrow cell] 13\n"));
+			MatchJobsTests.Until(m.Bob, s => s.Contains("[arrow cell] 14\n"));
 
 			// Only a screen of 1024x768 or more turns to the right.
 			m.Ann.Send("tilt LandscapeRight");
@@ -104,7 +104,7 @@ public class ConnectionLayoutJobsTests {
 			Load("Main");
 			Assert.Equal(53.9097f, Camera.main.fieldOfView);
 
-			// Cracks: hidden, shown by the first hit, then worse on hits 2, 3 and 5.
+			// Cracks: hidden, shown by the first hit, then worse on hits 2, 3 and 4.
 			Renderer plane = GUI_TableCracks.Instance.CrackPlane.renderer;
 			Assert.Equal(0f, plane.material.color.a);
 			List<string> textures = new List<string>();
@@ -114,10 +114,18 @@ public class ConnectionLayoutJobsTests {
 				Assert.Equal(0.9f, plane.material.color.a);
 				textures.Add(plane.material.mainTexture == null ? "" : plane.material.mainTexture.name);
 			}
-			Assert.Equal(new[] { "Cracks01", "Cracks02", "Cracks03", "Cracks03", "Cracks04" }, textures);
+			Assert.Equal(new[] { "Cracks01", "Cracks02", "Cracks03", "Cracks04", "Cracks04" }, textures);
 
-			Load("Title");
-			// The invite popup waits raised, slides down to show and up to hide.
+			// The invite popup sits at its small screen's place under the title, wherever the title
+			// stands; it waits raised, slides down to show and up to hide.
+			Engine.Frame();
+			Engine.LoadScene("Title");
+			GUI_TitleInvitePopController invite = GameObject.Find("/GlobalScripts").GetComponent<GUI_TitleInvitePopController>();
+			invite.TitleParent.localPosition = new Vector3(1, 2, 0);
+			invite.TitleParent.localScale = new Vector3(2, 2, 2);
+			Run(0.2f);
+			Assert.Equal(invite.TitleParent, invite.InvitePopParent.transform.parent);
+			Assert.Equal(new Vector3(-3.731026f, 3.916535f, 3.305828f), invite.InvitePopParent.transform.localPosition);
 			Transform pop = GUI_TitleInvitePopController.Instance.InvitePopChild.transform;
 			Assert.Equal(7f, pop.localPosition.y);
 			GUI_TitleInvitePopController.Instance.ShowInvite();

@@ -127,6 +127,15 @@ public class LobbyJobsTests {
 			Only(alice, "NewGameJoinGameParent");
 			alice.Send("click btnInvitationCreate");
 			alice.WaitFor("Game Id: 2");
+
+			// With the server gone Create fails, and the wait screen gives way to the new game screen.
+			Only(alice, "SearchUserParent");
+			alice.Send("click btnSearchBack");
+			Only(alice, "NewGameJoinGameParent");
+			lobby.Server.Dispose();
+			alice.Send("click btnInvitationCreate");
+			alice.Send("wait 1");
+			Only(alice, "NewGameJoinGameParent");
 		}
 	}
 
