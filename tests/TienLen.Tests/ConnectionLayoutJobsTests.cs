@@ -120,18 +120,18 @@ public class ConnectionLayoutJobsTests {
 			// stands; it waits raised, slides down to show and up to hide.
 			Engine.Frame();
 			Engine.LoadScene("Title");
-			GUI_TitleInvitePopController invite = GameObject.Find("/GlobalScripts").GetComponent<GUI_TitleInvitePopController>();
+			GUI_TitleInvitePopController invite = GUI_TitleInvitePopController.Instance;
 			invite.TitleParent.localPosition = new Vector3(1, 2, 0);
 			invite.TitleParent.localScale = new Vector3(2, 2, 2);
 			Run(0.2f);
 			Assert.Equal(invite.TitleParent, invite.InvitePopParent.transform.parent);
 			Assert.Equal(new Vector3(-3.731026f, 3.916535f, 3.305828f), invite.InvitePopParent.transform.localPosition);
-			Transform pop = GUI_TitleInvitePopController.Instance.InvitePopChild.transform;
+			Transform pop = invite.InvitePopChild.transform;
 			Assert.Equal(7f, pop.localPosition.y);
-			GUI_TitleInvitePopController.Instance.ShowInvite();
+			invite.ShowInvite();
 			Run(0.3f);
 			Assert.Equal(0f, pop.localPosition.y);
-			GUI_TitleInvitePopController.Instance.HideInvite();
+			invite.HideInvite();
 			Run(0.3f);
 			Assert.Equal(20f, pop.localPosition.y);
 
