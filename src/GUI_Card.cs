@@ -24,10 +24,10 @@ public class GUI_Card : MonoBehaviour
     /// <summary>
     /// Number is 1-based (1 to 13) and maps to index number - 1; values outside that range throw.
     /// </summary>
-    public GameObject GetCard(int number, Card.SuitTypes suite)
+    public GameObject GetCard(int number, Card.SuitTypes suit)
     {
         // A suit not listed leaves the last returned card in the field and returns it again.
-        switch (suite)
+        switch (suit)
         {
             case Card.SuitTypes.Diamonds:
                 card = Diamonds[number - 1];

@@ -108,13 +108,13 @@ public class GUI_InputFieldController : MonoBehaviour {
 		}
 	}
 	
-	// Calculates from the top-left corner of gameObject bounds
-	Vector2 GUIScreenPixelPosition(Transform gameObject) {
+	// Calculates from the top-left corner of the field's bounds
+	Vector2 GUIScreenPixelPosition(Transform field) {
 		// Needs Camera.main and a renderer on the transform, or this throws.
-		float X = Camera.main.WorldToViewportPoint(new Vector3(gameObject.renderer.bounds.min.x, 
-			gameObject.position.y, gameObject.position.z)).x * Screen.width;
-		float Y = (1-Camera.main.WorldToViewportPoint(new Vector3(gameObject.position.x, 
-			gameObject.renderer.bounds.max.y, gameObject.position.z)).y) * Screen.height;
+		float X = Camera.main.WorldToViewportPoint(new Vector3(field.renderer.bounds.min.x, 
+			field.position.y, field.position.z)).x * Screen.width;
+		float Y = (1-Camera.main.WorldToViewportPoint(new Vector3(field.position.x, 
+			field.renderer.bounds.max.y, field.position.z)).y) * Screen.height;
 		return new Vector2(X, Y);
 	}
 	
@@ -122,33 +122,33 @@ public class GUI_InputFieldController : MonoBehaviour {
 	/// Equals (viewport max x minus min x) times the screen width. For 0.6 and 0.2 on 1000 px, that
 	/// is 400 px.
 	/// </summary>
-	float GUIInputWidth(Transform gameObject) {
-		float X1 = (1-Camera.main.WorldToViewportPoint(new Vector3(gameObject.renderer.bounds.max.x, 
-			gameObject.position.y, gameObject.position.z)).x) * Screen.width;
-		float X2 = (1-Camera.main.WorldToViewportPoint(new Vector3(gameObject.renderer.bounds.min.x, 
-			gameObject.position.y, gameObject.position.z)).x) * Screen.width;
+	float GUIInputWidth(Transform field) {
+		float X1 = (1-Camera.main.WorldToViewportPoint(new Vector3(field.renderer.bounds.max.x, 
+			field.position.y, field.position.z)).x) * Screen.width;
+		float X2 = (1-Camera.main.WorldToViewportPoint(new Vector3(field.renderer.bounds.min.x, 
+			field.position.y, field.position.z)).x) * Screen.width;
 		return (X2 - X1);
 	}
 	
 	/// <summary>
 	/// Top and bottom edges flipped into GUI space. Bottom minus top stays positive.
 	/// </summary>
-	float GUIInputHeight(Transform gameObject) {
-		float Y1 = (1-Camera.main.WorldToViewportPoint(new Vector3(gameObject.position.x, 
-			gameObject.renderer.bounds.max.y, gameObject.position.z)).y) * Screen.height;
-		float Y2 = (1-Camera.main.WorldToViewportPoint(new Vector3(gameObject.position.x, 
-			gameObject.renderer.bounds.min.y, gameObject.position.z)).y) * Screen.height;
+	float GUIInputHeight(Transform field) {
+		float Y1 = (1-Camera.main.WorldToViewportPoint(new Vector3(field.position.x, 
+			field.renderer.bounds.max.y, field.position.z)).y) * Screen.height;
+		float Y2 = (1-Camera.main.WorldToViewportPoint(new Vector3(field.position.x, 
+			field.renderer.bounds.min.y, field.position.z)).y) * Screen.height;
 		return (Y2 - Y1);
 	}
 	
 	/// <summary>
 	/// Half the field height in pixels, so a 40 px field gives size 20.
 	/// </summary>
-	int GUIInputFontSize(Transform gameObject) {
-		float Y1 = (1-Camera.main.WorldToViewportPoint(new Vector3(gameObject.position.x, 
-			gameObject.renderer.bounds.max.y, gameObject.position.z)).y) * Screen.height;
-		float Y2 = (1-Camera.main.WorldToViewportPoint(new Vector3(gameObject.position.x, 
-			gameObject.renderer.bounds.min.y, gameObject.position.z)).y) * Screen.height;
+	int GUIInputFontSize(Transform field) {
+		float Y1 = (1-Camera.main.WorldToViewportPoint(new Vector3(field.position.x, 
+			field.renderer.bounds.max.y, field.position.z)).y) * Screen.height;
+		float Y2 = (1-Camera.main.WorldToViewportPoint(new Vector3(field.position.x, 
+			field.renderer.bounds.min.y, field.position.z)).y) * Screen.height;
 		return (int)((Y2 - Y1)*0.5f);
 	}
 }

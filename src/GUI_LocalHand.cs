@@ -151,20 +151,20 @@ public class GUI_LocalHand : PSBase
                     var guiCard = CardGuiMap[card.Id];
                     if (guiCard.GetComponent<GUI_DragCard>().IsDragging)
                         {
-                            var p2 = guiCard.transform.localPosition;
+                            var pos = guiCard.transform.localPosition;
                             // A dragged card is pulled in front of the whole hand so it draws over
                             // its neighbours.
-                            p2.z = ZDragShift;
-                            guiCard.transform.localPosition = p2;
+                            pos.z = ZDragShift;
+                            guiCard.transform.localPosition = pos;
 
                         }
                     else
                     {
-                        var p1 = guiCard.transform.localPosition;
-                        p1.z = (i * ZSpacing);
-                        guiCard.transform.localPosition = p1;
+                        var pos = guiCard.transform.localPosition;
+                        pos.z = (i * ZSpacing);
+                        guiCard.transform.localPosition = pos;
 
-                        Vector3 targetLocalPosition = new Vector3(i * XSpacingIncrement, 0f, p1.z);
+                        Vector3 targetLocalPosition = new Vector3(i * XSpacingIncrement, 0f, pos.z);
 
                         if (guiCard.GetComponent<GUI_SelectCard>().IsSelected)
                         {

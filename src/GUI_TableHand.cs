@@ -80,20 +80,20 @@ public class GUI_TableHand : MonoBehaviour {
 					guiCard.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
 					
 					// Reset this parent card position so that cards are ALWAYS positioned correctly around our player.
-					float setPlayerCardParent = 0.0f;
+					float playerCardParentX = 0.0f;
 				
 					if ( GUI_TableController.Instance.SelectedPlayer == 1 ) {
-						setPlayerCardParent = 5.06939f;
+						playerCardParentX = 5.06939f;
 					} else if ( GUI_TableController.Instance.SelectedPlayer == 2 ) { 
-						setPlayerCardParent = -0.01820793f;
+						playerCardParentX = -0.01820793f;
 					} else if ( GUI_TableController.Instance.SelectedPlayer == 3 ) {
-						setPlayerCardParent = -5.025977f;
+						playerCardParentX = -5.025977f;
 					}
 					
 					// Move the players cards back depending on the number of cards played.
-					setPlayerCardParent += (CurrentNetworkGameState.State.TableHand.Cards.Count * -0.4f);
+					playerCardParentX += (CurrentNetworkGameState.State.TableHand.Cards.Count * -0.4f);
 					
-					PlayerCardParent[GUI_TableController.Instance.SelectedPlayer].transform.localPosition = new Vector3(setPlayerCardParent, 
+					PlayerCardParent[GUI_TableController.Instance.SelectedPlayer].transform.localPosition = new Vector3(playerCardParentX, 
 						PlayerCardParent[GUI_TableController.Instance.SelectedPlayer].transform.localPosition.y, 
 						PlayerCardParent[GUI_TableController.Instance.SelectedPlayer].transform.localPosition.z);	
 					

@@ -102,23 +102,23 @@ public class GUI_TitleScreenController : MonoBehaviour {
 			DecisionTitle.transform.localPosition = new Vector3(0f,0f,0f);
 			DecisionMessage.transform.localPosition = new Vector3(0f,0f,0f);
 			
-			TextMesh tmpBtn;
+			TextMesh buttonText;
 			// YES and NO are clones of the DecisionButtonText template. They replace whatever
 			// DecisionOkText and DecisionCancelText held before.
-			tmpBtn = ((TextMesh)Instantiate(DecisionButtonText, new Vector3(0f,0f,0f),Quaternion.identity));
-			tmpBtn.text = "YES";
-			tmpBtn.transform.parent = DecisionBtnOKParent;
+			buttonText = ((TextMesh)Instantiate(DecisionButtonText, new Vector3(0f,0f,0f),Quaternion.identity));
+			buttonText.text = "YES";
+			buttonText.transform.parent = DecisionBtnOKParent;
 			// Local offsets are applied after reparenting so they are measured from the button.
-			tmpBtn.transform.localPosition = new Vector3(0f,-0.05f,-0.03f);
-			tmpBtn.transform.localScale = new Vector3(0.09f,0.09f,0.09f);
-			DecisionOkText = tmpBtn;
+			buttonText.transform.localPosition = new Vector3(0f,-0.05f,-0.03f);
+			buttonText.transform.localScale = new Vector3(0.09f,0.09f,0.09f);
+			DecisionOkText = buttonText;
 
-			tmpBtn = ((TextMesh)Instantiate(DecisionButtonText, new Vector3(0f,0f,0f),Quaternion.identity));
-			tmpBtn.text = "NO";
-			tmpBtn.transform.parent = DecisionBtnCancelParent;
-			tmpBtn.transform.localPosition = new Vector3(0f,-0.03f,0.1f);
-			tmpBtn.transform.localScale = new Vector3(0.09f,0.09f,0.09f);
-			DecisionCancelText = tmpBtn;
+			buttonText = ((TextMesh)Instantiate(DecisionButtonText, new Vector3(0f,0f,0f),Quaternion.identity));
+			buttonText.text = "NO";
+			buttonText.transform.parent = DecisionBtnCancelParent;
+			buttonText.transform.localPosition = new Vector3(0f,-0.03f,0.1f);
+			buttonText.transform.localScale = new Vector3(0.09f,0.09f,0.09f);
+			DecisionCancelText = buttonText;
 		}
 	}
 	

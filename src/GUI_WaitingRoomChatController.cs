@@ -70,19 +70,19 @@ public class GUI_WaitingRoomChatController : MonoBehaviour {
             }
         }
 
-        TextMesh obj_ChatMessage = (TextMesh) Instantiate(ChatText, new Vector3(0, 0, 0), Quaternion.identity);
-        obj_ChatMessage.transform.parent = ChatTextParent;
-        obj_ChatMessage.transform.localPosition = new Vector3(0, 0, -0.5f);
-        obj_ChatMessage.transform.localScale = new Vector3(0.18f, 0.18f, 0.18f);
+        TextMesh newChat = (TextMesh) Instantiate(ChatText, new Vector3(0, 0, 0), Quaternion.identity);
+        newChat.transform.parent = ChatTextParent;
+        newChat.transform.localPosition = new Vector3(0, 0, -0.5f);
+        newChat.transform.localScale = new Vector3(0.18f, 0.18f, 0.18f);
         // Longer messages are cut to 55 characters plus an ellipsis, so 60 characters become 58.
         if (message.Length > MaxChar)
             message = message.Substring(0, MaxChar) + "...";
-        obj_ChatMessage.text = "[" + fromUser + "]: " + message;
+        newChat.text = "[" + fromUser + "]: " + message;
         // Own messages, matched by username, use the highlight material.
         if (fromUser.Equals(VALRIVIAAccountSettings.UserName)) {
-            obj_ChatMessage.renderer.material = MaterialHighlight;
+            newChat.renderer.material = MaterialHighlight;
         }
 
-        ChatLine.Add(obj_ChatMessage);
+        ChatLine.Add(newChat);
     }
 }
