@@ -85,7 +85,7 @@ public class GUI_TableController : MonoBehaviour {
 				// for any other id.
 				PlayerIdSeatMap[pid] = i;
 				
-				SetPlayerNames(userName, i);
+				SetPlayerName(userName, i);
                 SetPlayerCash(string.Empty, i);
 		
 				GUI_PlayerHands.instance.SetCards(i, 13);
@@ -96,7 +96,7 @@ public class GUI_TableController : MonoBehaviour {
 			} else {
 				// The placeholder text also serves as the marker that SetPlayerNamesLoop compares
 				// against.
-				SetPlayerNames("Empty Seat", i);
+				SetPlayerName("Empty Seat", i);
 				SetPlayerCash(string.Empty, i);
 			}
 			
@@ -161,16 +161,16 @@ public class GUI_TableController : MonoBehaviour {
 			
 			foreach ( long id in CurrentNetworkGameState.State.PlayerIds ) {
 				
-				int seat = CurrentNetworkGameState.GetRelativeSeatIndexById(id);;
+				int seat = CurrentNetworkGameState.GetRelativeSeatIndexById(id);
 				
 				bool isDisconnected = CurrentNetworkGameState.State.DisconnectedPlayerIds.Contains(id);
 				
 				// The label is only written when it must change, so a reconnecting player gets
 				// their name back.
-				if ( isDisconnected && (GetPlayerNames(seat) != "Empty Seat") ) {
-					SetPlayerNames("Empty Seat", seat);
-				} else if ( !isDisconnected && (GetPlayerNames(seat) == "Empty Seat") ) { 
-					SetPlayerNames(CurrentNetworkGameState.State.PlayerUserNameMap[id], seat);
+				if ( isDisconnected && (GetPlayerName(seat) != "Empty Seat") ) {
+					SetPlayerName("Empty Seat", seat);
+				} else if ( !isDisconnected && (GetPlayerName(seat) == "Empty Seat") ) { 
+					SetPlayerName(CurrentNetworkGameState.State.PlayerUserNameMap[id], seat);
 				}
 				
 			}
@@ -228,11 +228,11 @@ public class GUI_TableController : MonoBehaviour {
 		}
 	}
 	
-	public void SetPlayerNames(string name, int seat){
+	public void SetPlayerName(string name, int seat){
 		PlayerSeatText[seat].text = name;
 	}
 	
-	private string GetPlayerNames(int seat){
+	private string GetPlayerName(int seat){
 		return PlayerSeatText[seat].text;
 	}
 	
