@@ -113,7 +113,7 @@ public class GUI_FriendListCreate : MonoBehaviour
 			GameObject newGroup = (GameObject)Instantiate(FriendsGroup, Vector3.zero, Quaternion.identity);
 			newGroup.transform.parent = FriendsGroupParent;
             // Rows are 1.1 units apart downward, as in the invitation list.
-            newGroup.transform.localPosition = new Vector3(0, i * (-11f / 10), 0);
+            newGroup.transform.localPosition = new Vector3(0, i * -1.1f, 0);
             newGroup.GetComponent<GUI_FriendListGroup>().SetFriend(friend.Key, friend.Value);
             // Even rows (0, 2, 4…) hide their back panel, giving alternating stripes.
             if (i % 2 == 0)

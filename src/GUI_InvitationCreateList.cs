@@ -87,7 +87,7 @@ public class GUI_InvitationCreateList : MonoBehaviour
 			GameObject newGroup = (GameObject)Instantiate(InvitationGroup, new Vector3(0, 0, 0), Quaternion.identity);
 			newGroup.transform.parent = InvitationGroupParent;
 			// Rows are stacked 1.1 units apart downward; the third row sits at y = -2.2.
-			newGroup.transform.localPosition = new Vector3(0, i * (-11f/10), 0);
+			newGroup.transform.localPosition = new Vector3(0, i * -1.1f, 0);
 			PsonObject invitation = invitations[i];
 			newGroup.GetComponent<GUI_InvitationGroup>().SetInvitation(invitation["fromUserName"].StringValue, invitation["fromUserId"].LongValue, 
 				                                                       invitation["gameId"].LongValue);

@@ -31,9 +31,8 @@ public class GUI_Search_BtnSearch : PSBase_Button
 
             foreach (VALRIVIASearchAccounts.Account account in search.Accounts)
             {
-                var name = account.UserName;
                 // Keyed by account id, so a duplicate id keeps only the last user name seen.
-                result[account.Id] = name;
+                result[account.Id] = account.UserName;
             }
 
             GUI_FriendListCreate.Instance.SearchAccountResults = result;

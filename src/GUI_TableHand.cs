@@ -122,7 +122,7 @@ public class GUI_TableHand : MonoBehaviour {
 					// the card around TableCardPoint.
 					guiCard.transform.localPosition = new Vector3(guiCard.transform.localPosition.x, 3.5f, guiCard.transform.localPosition.z);
 
-					cardPivot.transform.Rotate(0.0f, 0.0f, (float)(spreadRotation + (i * -14)));  // final spot
+					cardPivot.transform.Rotate(0.0f, 0.0f, spreadRotation + (i * -14));  // final spot
 					
 					GameObject cardTrail = (GameObject)Instantiate(CardTrail, new Vector3(0,0,0), Quaternion.identity);
 					cardTrail.transform.parent = guiCard.transform;

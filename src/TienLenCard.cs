@@ -10,29 +10,27 @@ public class TienLenCard : Card {
 	Dictionary<SuitTypes, int> SuitRanks;
 	
 	public TienLenCard(int number, SuitTypes suit, int id) : base (number, suit, id) {
-		Dictionary<int, int> tempNumberRanks = new Dictionary<int, int>();
-		tempNumberRanks.Add (0, 0);
-		tempNumberRanks.Add (1, 14);
-		tempNumberRanks.Add (2, 15);
-		tempNumberRanks.Add (3, 3);
-		tempNumberRanks.Add (4, 4);
-		tempNumberRanks.Add (5, 5);
-		tempNumberRanks.Add (6, 6);
-		tempNumberRanks.Add (7, 7);
-		tempNumberRanks.Add (8, 8);
-		tempNumberRanks.Add (9, 9);
-		tempNumberRanks.Add (10, 10);
-		tempNumberRanks.Add (11, 11);
-		tempNumberRanks.Add (12, 12);
-		tempNumberRanks.Add (13, 13);
-		NumberRanks = tempNumberRanks;
+		NumberRanks = new Dictionary<int, int>();
+		NumberRanks.Add (0, 0);
+		NumberRanks.Add (1, 14);
+		NumberRanks.Add (2, 15);
+		NumberRanks.Add (3, 3);
+		NumberRanks.Add (4, 4);
+		NumberRanks.Add (5, 5);
+		NumberRanks.Add (6, 6);
+		NumberRanks.Add (7, 7);
+		NumberRanks.Add (8, 8);
+		NumberRanks.Add (9, 9);
+		NumberRanks.Add (10, 10);
+		NumberRanks.Add (11, 11);
+		NumberRanks.Add (12, 12);
+		NumberRanks.Add (13, 13);
 		
-		Dictionary<SuitTypes, int> tempSuitRanks = new Dictionary<SuitTypes, int>();
-		tempSuitRanks.Add (SuitTypes.Hearts, 4);
-		tempSuitRanks.Add (SuitTypes.Diamonds, 3);
-		tempSuitRanks.Add (SuitTypes.Clubs, 2);
-		tempSuitRanks.Add (SuitTypes.Spades, 1);
-		SuitRanks = tempSuitRanks;
+		SuitRanks = new Dictionary<SuitTypes, int>();
+		SuitRanks.Add (SuitTypes.Hearts, 4);
+		SuitRanks.Add (SuitTypes.Diamonds, 3);
+		SuitRanks.Add (SuitTypes.Clubs, 2);
+		SuitRanks.Add (SuitTypes.Spades, 1);
 	}
 	
 	public override int GetNumberRank ()

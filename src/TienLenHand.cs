@@ -35,8 +35,7 @@ public class TienLenHand : Hand {
 	}
 	
 	public bool IsInstantWin() {
-		CombinationType combination = GetCombinationType();
-		return combination == CombinationType.InstantWin;
+		return GetCombinationType() == CombinationType.InstantWin;
 	}
 	
 	/// <summary>
@@ -145,7 +144,7 @@ public class TienLenHand : Hand {
 			return CombinationType.InstantWin;
 		}
 		// Twelve or more distinct consecutive ranks; with Ace at 14 and 2 at 15 that means 3
-		// through Ace, or 3 through 2.
+		// through Ace, 4 through 2, or 3 through 2.
 		if (Cards.Count >= 12 && IsSequential()) {
 			return CombinationType.InstantWin;
 		}
