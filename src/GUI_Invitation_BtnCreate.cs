@@ -39,26 +39,22 @@ public class GUI_Invitation_BtnCreate : PSBase_Button
 		// waiting.
 		yield return StartCoroutine(create.Process(0, string.Empty));
 		
-		// On failure the wait screen goes and the new game screen comes back.
+		// Hide wait screen, show add friend screen; on failure the new game screen comes back.
+		GUI_TitleScreenController.Instance.HideScreenBackward(GUI_TitleScreenController.Instance.WaitIndicatorParent);
 		if (create.Success)
 		{
 			// Start session
 			BroadcastPacketManager.Instance.ConnectGame(create.GameId);
 			Debug.Log("Game Id: " + CurrentNetworkGameState.State.GameId);
 			
-			// Hide wait screen, show add friend screen
-			GUI_TitleScreenController.Instance.HideScreenBackward(GUI_TitleScreenController.Instance.WaitIndicatorParent);
 			GUI_TitleScreenController.Instance.ShowScreenForward(GUI_TitleScreenController.Instance.SearchUserParent);
-			GUI_TitleScreenController.Instance.WaitIndicatorStop();
-			yield return new WaitForSeconds(0.3f);
 		}
 		else
 		{
-			GUI_TitleScreenController.Instance.HideScreenBackward(GUI_TitleScreenController.Instance.WaitIndicatorParent);
 			GUI_TitleScreenController.Instance.ShowScreenBackward(GUI_TitleScreenController.Instance.NewGameInviteParent);
-			GUI_TitleScreenController.Instance.WaitIndicatorStop();
-			yield return new WaitForSeconds(0.3f);
 		}
+		GUI_TitleScreenController.Instance.WaitIndicatorStop();
+		yield return new WaitForSeconds(0.3f);
         IsLocked = false;
 	}
 }
